@@ -129,7 +129,7 @@ namespace MelviTor
 				}
 				else
 				{
-					MissionPath[i - 1].GetComponent<GPSPoint>().NextPoint = gameObject.GetComponent<GPSPoint>();
+					MissionPath[MissionPath.Count - 1].GetComponent<GPSPoint>().NextPoint = gameObject.GetComponent<GPSPoint>();
 					MissionPath.Add(gameObject);
 				}
 			}

@@ -53,7 +53,7 @@ public class PlayerGUI : MonoBehaviour {
             
             Bullets.text = BulletsLeft.ToString() + " / " + BulletsTotal.ToString();
 
-            if (wp.CurrentSelectedWeapon.BulletType == WeaponController.BulletTypes.None)
+            if (wp.CurrentSelectedWeapon.BulletType == BulletType.Type.NoWeapon)
             {
                 Bullets.enabled = false;
             }

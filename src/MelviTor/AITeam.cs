@@ -1,0 +1,14 @@
+namespace MelviTor
+{
+    public enum AITeam
+    {
+        good,
+        bad
+    }
+
+    public enum IdleState
+    {
+        Wander,
+        idle
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelviTor
+{
+    public enum AmmoAdd
+    {
+        Grenade,
+        Ammo
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace MelviTor
+{
+    /// <summary>
+    /// A fighter's gun: while shoothing, hits the fighter's target every FireRate seconds.
+    /// </summary>
+    public class EnemyShoot : MonoBehaviour
+    {
+        public AI BaseAI;
+        public bool shoothing;
+        public float FireRate = 0.5f;
+        public int Damage = 5;
+        private float nextShot;
+
+        private void Update()
+        {
+            GameObject target = BaseAI.target;
+            if (!shoothing || target == null || Time.time < nextShot)
+            {
+                return;
+            }
+            nextShot = Time.time + FireRate;
+            Vector3 from = BaseAI.transform.position;
+            PlayerController player = target.GetComponent<PlayerController>();
+            HorseController horse = target.GetComponent<HorseController>();
+            if (player != null)
+            {
+                player.ApplyDamage(Damage, 1f, (target.transform.position - from).normalized, target.transform.position, from, true, BaseAI.name);
+            }
+            else if (horse != null)
+            {
+                horse.Damage(Damage);
+            }
+        }
+    }
+}

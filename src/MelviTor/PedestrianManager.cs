@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MelviTor
+{
+    public class PedestrianManager : MonoBehaviour
+    {
+        public List<GameObject> CityHudObj = new List<GameObject>();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MelviTor.TrafficSystem
+{
+    public class AIVehicle : MonoBehaviour
+    {
+        public VehicleStatus vehicleStatus = VehicleStatus.EmptyOff;
+    }
+}

@@ -1,0 +1,6 @@
+namespace MelviTor.TrafficSystem
+{
+    public class WagonControl : SpeedMeter
+    {
+    }
+}

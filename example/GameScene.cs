@@ -481,7 +481,7 @@ namespace Example
             zone.aiPrefab = Prefab(fighter);
             zone.treasureobj = Prefab(campTreasure);
             zone.treasurespawn = Make("TreasureSpawn", camp, 0f, 0f, 8f);
-            zone.aispawn = new[] { Make("Spawn1", camp, -3f, 0f, 3f).transform, Make("Spawn2", camp, 3f, 0f, 3f).transform };
+            zone.aispawn = new[] { Make("Spawn", camp, 0f, 0f, 3f).transform };
             zone.Savepos = Make("Savepos", camp, 0f, 0f, -10f).transform;
             zone.neartimer = 30f;
             foreach (float x in new[] { -4f, 4f })

@@ -32,6 +32,7 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(console);
+            Console.WriteLine(Log.ToString());
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 

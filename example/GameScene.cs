@@ -423,6 +423,7 @@ namespace Example
             ui.PriceText = Make("Price", entry).AddComponent<Text>();
             ui.img = Make("Image", entry).AddComponent<Image>();
             ui.SetBtn = Make("SetButton", entry);
+            ui.SetBtn.SetActive(false);
             ui.BuyBtn = Make("BuyButton", entry);
             shop.Item = Prefab(entry);
             shop.ItemWeapons = new List<Item>();

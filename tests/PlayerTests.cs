@@ -71,6 +71,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePickSwingsWithoutAimingAndNothingFiresIntoAWall()
+        {
+            Place(0f, 190f);
+            Player.PWController.PickUpWeapon(2);
+            Step(3);
+            EnemyHealth enemy = Object.FindObjectOfType<EnemyHealth>();
+            enemy.GetComponent<NavMeshAgent>().enabled = false;
+            enemy.transform.position = new Vector3(0f, 0f, 191.2f);
+            Hold(KeyCode.Mouse1);
+            Assert.False(Player.IsAimed);
+            Hold(KeyCode.Mouse0);
+            Assert.True(Player.PAnimator.GetBool("AxePick"));
+            Step(50);
+            Assert.Equal(66, enemy.Health);
+
+            Place(0f, -7.4f, 180f);
+            Player.PWController.PickUpWeapon(1);
+            Step();
+            Hold(KeyCode.Mouse0, 5);
+            Assert.Equal(6, Weapon(1).BulletsLeft);
+        }
+
+        [Fact]
         public void AFullMagazineIsNotReloaded()
         {
             Player.PWController.PickUpWeapon(1);

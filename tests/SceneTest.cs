@@ -32,7 +32,6 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(console);
-            Console.WriteLine(Log.ToString());
             Assert.DoesNotContain("Exception", Log.ToString());
         }
 

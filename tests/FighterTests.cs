@@ -1,0 +1,79 @@
+using MelviTor;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class FighterTests : SceneTest
+    {
+        private static AI Fighter
+        {
+            get { return AIManager.instance.DeactiveAI.Count > 0 ? AIManager.instance.DeactiveAI[0].GetComponent<AI>() : AIManager.instance._allAI[0]; }
+        }
+
+        [Fact]
+        public void AFighterParksFarAwayThenAttacksShootsAndMelees()
+        {
+            Step();
+            AI fighter = Fighter;
+            Assert.Contains(fighter.gameObject, TeamManager.current.BadBoy);
+            Assert.Contains(Player.gameObject, TeamManager.current.GoodBoy);
+            Assert.False(fighter.gameObject.activeSelf);
+            Assert.DoesNotContain(fighter, AIManager.instance._allAI);
+
+            Place(0f, 190f);
+            Step(2);
+            Assert.True(fighter.gameObject.activeSelf);
+            Assert.Contains(fighter, AIManager.instance._allAI);
+            Assert.Same(Player.gameObject, fighter.target);
+            Step(100);
+            Assert.NotEqual(new Vector3(0f, 0f, 203f), fighter.transform.position);
+            Assert.Equal(AI.States.Attack, fighter.fsm.State);
+            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
+            Assert.True(Player.Health < 100f);
+
+            fighter.transform.position = new Vector3(0f, 0f, 191.5f);
+            Step(2);
+            Assert.Equal(AI.States.Melee, fighter.fsm.State);
+            fighter.transform.position = new Vector3(0f, 0f, 196f);
+            Step(2);
+            Assert.Equal(AI.States.Attack, fighter.fsm.State);
+
+            Place(0f, 0f);
+            Step(2);
+            Assert.False(fighter.gameObject.activeSelf);
+            Assert.Contains(fighter.gameObject, AIManager.instance.DeactiveAI);
+        }
+
+        [Fact]
+        public void AFastHorseKnocksAFighterDown()
+        {
+            Place(0f, 180f);
+            Step(3);
+            AI fighter = Fighter;
+            Find("Horse").transform.position = fighter.transform.position;
+            Step(2);
+            Assert.True(fighter.Onfall);
+            Assert.Equal(90, fighter.GetComponent<EnemyHealth>().Health);
+            Assert.True(fighter.anim.GetBool("fall"));
+        }
+
+        [Fact]
+        public void AFightersGrenadeBurnsAndHurtsWithinSevenUnits()
+        {
+            AIManager.instance.MinGrenadeTime = 0.5f;
+            AIManager.instance.MaxGrenadeTime = 0.5f;
+            Step();
+            Fighter.WeaponGM.GetComponent<EnemyShoot>().enabled = false;
+            Place(0f, 190f);
+            Step(80);
+            GameObject grenade = Find("BanditGrenade(Clone)");
+            Near(new Vector3(0f, 0f, 190f), grenade.transform.position);
+            Assert.True(Fighter.UseGrenade);
+            Step(50);
+            Assert.Null(Find("BanditGrenade(Clone)"));
+            Assert.True(Find("Fire").activeSelf);
+            Assert.Equal(50f, Player.Health);
+        }
+    }
+}

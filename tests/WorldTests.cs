@@ -1,0 +1,214 @@
+using MelviTor;
+using MelviTor.TrafficSystem;
+using uSky;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class WorldTests : SceneTest
+    {
+        [Fact]
+        public void TheWagonSeatsThePlayerAndStandsItUp()
+        {
+            AIVehicle wagon = Get<AIVehicle>("Wagon");
+            Goto("HandleTrigger");
+            Hold(KeyCode.F, 2);
+            Assert.True(GameManager.OnWagon);
+            Assert.Same(Find("SitPoint").transform, Player.transform.parent);
+            Assert.False(Player.enabled);
+            Assert.False(Player.PCollider.enabled);
+            Step(60);
+            Assert.Equal(PlayerWagonStatus.Sit, GameManager.instance._wagonDriver.playerWagonStatus);
+            Assert.True(GameManager.instance.OnCar);
+            Assert.False(TransportManager.manager.playerCamera.enabled);
+            Assert.True(TransportManager.manager.vehicleCamera.enabled);
+            Assert.Same(wagon.transform, TransportManager.manager.vehicleCamera.target);
+            Assert.True(GameManager.instance.carCanvas.activeSelf);
+            Assert.False(GameManager.instance.PlayerCanvas.activeSelf);
+            Assert.Equal(VehicleStatus.Player, wagon.vehicleStatus);
+
+            GPSManager.instance.NewPathMission(Find("Checkpoint"));
+            Input.Hold(KeyCode.F);
+            for (int i = 0; i < 60 && GameManager.instance._wagonDriver.playerWagonStatus == PlayerWagonStatus.Sit; i++)
+            {
+                Step();
+            }
+            Input.Release(KeyCode.F);
+            Step(2);
+            Assert.Null(Player.transform.parent);
+            Assert.True(Player.enabled && Player.PCollider.enabled);
+            Assert.True(TransportManager.manager.playerCamera.enabled);
+            Assert.False(TransportManager.manager.vehicleCamera.enabled);
+            Assert.True(GameManager.instance.PlayerCanvas.activeSelf);
+            Assert.False(GameManager.instance.carCanvas.activeSelf);
+            Assert.Equal(VehicleStatus.EmptyOn, wagon.vehicleStatus);
+            Assert.False(GameManager.OnWagon);
+            Assert.Equal(2, GPSManager.instance.MissionPath.Count);
+        }
+
+        [Fact]
+        public void AMissionRouteIsAChainOfMarkersWithOneEnd()
+        {
+            Step();
+            GPSManager gps = GPSManager.instance;
+            gps.NewPathMission(Find("Checkpoint"));
+            GameObject marker = gps.MissionPath[0];
+            Near(new Vector3(0f, 2129f, 0f), marker.transform.position);
+            Near(new Vector3(0f, 2129f, -30f), marker.GetComponent<LineRenderer>().GetPosition(1));
+            Assert.True(marker.GetComponent<GPSPoint>().First);
+            Near(new Vector3(0f, 0f, -30f), Find("EndPoint(Clone)").transform.position);
+
+            gps.UpdatePath();
+            Assert.Equal(2, gps.MissionPath.Count);
+            Assert.Same(gps.MissionPath[1].GetComponent<GPSPoint>(), marker.GetComponent<GPSPoint>().NextPoint);
+            Step();
+            Assert.Single(gps.MissionPath);
+
+            Place(5f, -10f);
+            Step();
+            Assert.Single(gps.MissionPath);
+            Assert.NotSame(marker, gps.MissionPath[0]);
+            Near(new Vector3(5f, 2129f, -10f), gps.MissionPath[0].transform.position);
+            Assert.NotNull(Find("EndPoint(Clone)"));
+        }
+
+        [Fact]
+        public void TheEndMarkerClearsThePlayerRoute()
+        {
+            Step();
+            GPSManager gps = GPSManager.instance;
+            gps.NewPathPlayer(Find("Bomb"));
+            Assert.Single(gps.PlayerPath);
+            Goto("EndPoint(Clone)");
+            Assert.Empty(gps.PlayerPath);
+            Assert.Null(Find("EndPoint(Clone)"));
+            Assert.Null(Find("PlayerPoint(Clone)"));
+        }
+
+        [Fact]
+        public void MinimapIconsFollowAndATapAsksForARoute()
+        {
+            Step();
+            GameObject icon = Find("Icon(Clone)");
+            Near(new Vector3(0f, 2540f, 8f), icon.transform.position);
+            Assert.Equal("Treasure", icon.GetComponent<MiniMapBtn>()._text.text);
+            Assert.Contains(icon, Object.FindObjectOfType<PedestrianManager>().CityHudObj);
+
+            MiniMapItem horse = Get<MiniMapItem>("Horse");
+            Find("Horse").transform.position = new Vector3(20f, 0f, 20f);
+            Step();
+            Assert.True(horse.OnShow);
+            GameManager.OnSitHorse = true;
+            Step();
+            Assert.False(horse.OnShow);
+            GameManager.OnSitHorse = false;
+            Step(2);
+            Assert.True(horse.OnShow);
+
+            icon.SendMessage("OnMouseDown");
+            Assert.Single(GPSManager.instance.PlayerPath);
+            Assert.Equal(new Vector3(0f, 2540f, 8f), GPSManager.instance.NowPlayerPos);
+            icon.SendMessage("OnMouseDown");
+            Assert.Empty(GPSManager.instance.PlayerPath);
+        }
+
+        [Fact]
+        public void RainComesOnAnEvenRollAndEnds()
+        {
+            WeatherManager weather = Object.FindObjectOfType<WeatherManager>();
+            weather.RainInterval = 0.1f;
+            weather.MinRaintTime = 0.2f;
+            weather.MaxRainTime = 0.4f;
+            for (int i = 0; i < 200 && !weather.NowRain; i++)
+            {
+                Step();
+            }
+            Assert.True(weather.NowRain);
+            Assert.Equal(0.3f, Object.FindObjectOfType<uSkyLight>().SunIntensity);
+            Assert.True(Object.FindObjectOfType<DistanceCloud>().RenderCloudsDome);
+            Assert.True(weather.RainSett.SoundObj.activeSelf);
+            for (int i = 0; i < 25 && weather.NowRain; i++)
+            {
+                Step();
+            }
+            Assert.False(weather.NowRain);
+            Assert.Equal(1f, Object.FindObjectOfType<uSkyLight>().SunIntensity);
+            Assert.Equal(Color.white, Object.FindObjectOfType<uSkyManager>().SkyTint);
+            Assert.False(Object.FindObjectOfType<DistanceCloud>().RenderCloudsDome);
+            Assert.False(weather.RainSett.SoundObj.activeSelf);
+        }
+
+        [Fact]
+        public void TheCampSpawnsWavesAndSetsTheRespawnPoint()
+        {
+            BandZone camp = Get<BandZone>("BandZone");
+            Assert.NotNull(Find("Bandit(Clone)"));
+            Near(new Vector3(0f, 0f, 208f), camp.treasure.transform.position);
+            camp.neartimer = 0.5f;
+            Object.Destroy(camp.treasure);
+            Step(30);
+            Assert.NotNull(camp.treasure);
+            Assert.Equal(2, AIManager.instance.DeactiveAI.Count);
+
+            Place(0f, 195f);
+            Step();
+            Assert.Equal(new Vector3(0f, 0f, 190f), SaveManager.LastPosPlayer);
+            Place(0f, 0f);
+            Step();
+            Assert.Equal(new Vector3(0f, 0f, -30f), SaveManager.LastPosPlayer);
+        }
+
+        [Fact]
+        public void WolvesComeOnlyWhenEveryFlagAllows()
+        {
+            WolfSpawner wolves = WolfSpawner.instance;
+            WeaponManager.instance.OpenWeapons[1] = true;
+            GameManager.OnPlayerFall = true;
+            GameManager.OnCity = true;
+            wolves.neathertime = 0.1f;
+            Step(6);
+            Assert.Null(Find("Wolf(Clone)"));
+            Assert.InRange(wolves.neathertime, 120f, 479f);
+
+            GameManager.OnCity = false;
+            wolves.neathertime = 0.1f;
+            Step(6);
+            Near(wolves.spawnpos.position, Find("Wolf(Clone)").transform.position);
+        }
+
+        [Fact]
+        public void TheLeftHandIsPinnedToTheWeaponUnlessLocked()
+        {
+            Player.PWController.PickUpWeapon(1);
+            Step(2);
+            Transform grip = Weapon(1).LeftHandIK;
+            Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
+
+            Player.PWController.lefthand.Realod();
+            Player.transform.position = new Vector3(1f, 0f, 0f);
+            Step(90);
+            Assert.True(Vector3.Distance(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand)) > 0.5f);
+            Step(15);
+            Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
+
+            Player.PWController.lefthand.JumpOver();
+            Player.transform.position = new Vector3(2f, 0f, 0f);
+            Step(45);
+            Assert.True(Vector3.Distance(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand)) > 0.5f);
+            Step(10);
+            Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
+        }
+
+        [Fact]
+        public void TheJumpButtonShowsOnlyInsideTheObstaclesTrigger()
+        {
+            Place(-8f, -9.2f);
+            Step(2);
+            Assert.True(GameManager.instance.jump_over_button.activeSelf);
+            Place(-8f, -12f);
+            Step(2);
+            Assert.False(GameManager.instance.jump_over_button.activeSelf);
+        }
+    }
+}

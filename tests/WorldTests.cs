@@ -185,18 +185,18 @@ namespace Tests
             Transform grip = Weapon(1).LeftHandIK;
             Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
 
-            Player.PWController.lefthand.Realod();
-            Player.transform.position = new Vector3(1f, 0f, 0f);
-            Step(90);
+            // Realod locks the hand for 2 s, JumpOver for 1 s; the first pass after the lock pins it again.
+            Locked(Player.PWController.lefthand.Realod, 1f, 90, grip);
+            Locked(Player.PWController.lefthand.JumpOver, 2f, 45, grip);
+        }
+
+        private static void Locked(System.Action lockHand, float x, int lockedFrames, Transform grip)
+        {
+            lockHand();
+            Player.transform.position = new Vector3(x, 0f, 0f);
+            Step(lockedFrames);
             Assert.True(Vector3.Distance(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand)) > 0.5f);
             Step(15);
-            Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
-
-            Player.PWController.lefthand.JumpOver();
-            Player.transform.position = new Vector3(2f, 0f, 0f);
-            Step(45);
-            Assert.True(Vector3.Distance(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand)) > 0.5f);
-            Step(10);
             Near(grip.position, Player.PAnimator.GetIKPosition(AvatarIKGoal.LeftHand));
         }
 

@@ -239,9 +239,10 @@ namespace Example
             GameObject treasure = Make("Treasure", null, 0f, 0f, 8f);
             treasure.AddComponent<TreasureBox>();
             Box(treasure, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f), true);
-            Pickup("PickWeapon", 8f, 0f, TObject.Type.Weapon, 1, PickPosition.Position.Middle, blank);
-            Pickup("BulletBox", 8f, 8f, TObject.Type.BulletBox, 1, PickPosition.Position.Down, blank);
-            Pickup("Bandage", 8f, -8f, TObject.Type.Bandage, 0, PickPosition.Position.Down, blank);
+            Sprite sprite = new Sprite { name = "Blank" };
+            Pickup("PickWeapon", 8f, 0f, TObject.Type.Weapon, 1, PickPosition.Position.Middle, sprite);
+            Pickup("BulletBox", 8f, 8f, TObject.Type.BulletBox, 1, PickPosition.Position.Down, sprite);
+            Pickup("Bandage", 8f, -8f, TObject.Type.Bandage, 0, PickPosition.Position.Down, sprite);
             Ammo("GrenadeBox", -8f, 8f, AmmoAdd.Grenade, true);
             Ammo("AmmoBox", -8f, 0f, AmmoAdd.Ammo, false);
 
@@ -267,7 +268,7 @@ namespace Example
             push.LeftHandPosition = Make("LeftGrip", crate, 0.5f, 0.25f, 0.75f).transform;
             push.RightHandPosition = Make("RightGrip", crate, -0.5f, 0.25f, 0.75f).transform;
 
-            BuildShop(blank, clip);
+            BuildShop(sprite);
 
             GameObject bombObject = Make("Bomb", null, 0f, 0f, -16f);
             Box(bombObject, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f), true);
@@ -391,7 +392,7 @@ namespace Example
             return found;
         }
 
-        private static void BuildShop(Texture blank, AudioClip clip)
+        private static void BuildShop(Sprite sprite)
         {
             GameObject shopObject = Make("Shop", null, -16f, 0f, 0f);
             Box(shopObject, new Vector3(0f, 1f, 0f), new Vector3(4f, 3f, 4f), true);
@@ -432,7 +433,6 @@ namespace Example
             shop.ItemWeaponsUI = new List<GameObject>();
             shop.ItemAmmoUI = new List<GameObject>();
             shop.ItemHatsUI = new List<GameObject>();
-            Sprite sprite = new Sprite { name = "Blank" };
             shop._GameSettingsDB = new GameSettings { name = "GameSettings" };
             shop._GameSettingsDB.ShopItem.AddRange(new[]
             {
@@ -553,7 +553,7 @@ namespace Example
             return marker;
         }
 
-        private static void Pickup(string name, float x, float z, TObject.Type type, int id, PickPosition.Position position, Texture texture)
+        private static void Pickup(string name, float x, float z, TObject.Type type, int id, PickPosition.Position position, Sprite sprite)
         {
             GameObject item = Make(name, null, x, 0f, z);
             Box(item, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f), true);
@@ -562,7 +562,7 @@ namespace Example
             pick.Id = id;
             pick.PickPosition = position;
             pick.Name = name;
-            pick.Texture = new Sprite { name = texture.name };
+            pick.Texture = sprite;
         }
 
         private static void Ammo(string name, float x, float z, AmmoAdd type, bool destroy)

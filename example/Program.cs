@@ -64,10 +64,9 @@ namespace Example
                     }
                     return null;
             }
-            KeyCode key;
-            if (Enum.TryParse(words[0], out key) && key != KeyCode.None && key < KeyCode.Mouse0)
+            if (Enum.IsDefined(typeof(KeyCode), words[0]) && !words[0].StartsWith("Mouse") && words[0] != "None")
             {
-                return Hold(key, frames);
+                return Hold(Enum.Parse<KeyCode>(words[0]), frames);
             }
             return "unknown command: " + words[0];
         }

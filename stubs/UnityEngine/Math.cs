@@ -102,10 +102,11 @@ namespace UnityEngine
             return "(" + F(x) + ", " + F(y) + ", " + F(z) + ")";
         }
 
-        private static string F(float v)
+        // Invariant digits, with no "-0".
+        internal static string F(float v, string format = "F2")
         {
-            string s = v.ToString("F2", CultureInfo.InvariantCulture);
-            return s == "-0.00" ? "0.00" : s;
+            string s = (v + 0f).ToString(format, CultureInfo.InvariantCulture);
+            return s.StartsWith("-") && s.Trim('-', '0', '.') == "" ? s.Substring(1) : s;
         }
     }
 
@@ -352,13 +353,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "(" + F(x) + ", " + F(y) + ", " + F(z) + ", " + F(w) + ")";
-        }
-
-        private static string F(float v)
-        {
-            string s = v.ToString("F2", CultureInfo.InvariantCulture);
-            return s == "-0.00" ? "0.00" : s;
+            return "(" + Vector3.F(x) + ", " + Vector3.F(y) + ", " + Vector3.F(z) + ", " + Vector3.F(w) + ")";
         }
     }
 
@@ -426,13 +421,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "RGBA(" + F(r) + ", " + F(g) + ", " + F(b) + ", " + F(a) + ")";
-        }
-
-        private static string F(float v)
-        {
-            string s = v.ToString("F3", CultureInfo.InvariantCulture);
-            return s == "-0.000" ? "0.000" : s;
+            return "RGBA(" + Vector3.F(r, "F3") + ", " + Vector3.F(g, "F3") + ", " + Vector3.F(b, "F3") + ", " + Vector3.F(a, "F3") + ")";
         }
     }
 

@@ -345,14 +345,21 @@ namespace Example
             }
             Make("Ragdoll", null, 30f, 0f, -30f).AddComponent<Ragdol>();
 
-            // What the engine's physics and the clips' root motion do for the player: the ground holds
-            // it, and the locomotion floats move it.
+            // What the engine's physics and the clips' root motion do for the player: the locomotion floats
+            // move it, the Jump clip lifts it, and otherwise it falls to the ground (y 0) under gravity.
+            int jumpTag = Animator.StringToHash("Jump");
             Engine.OnPhysics = () =>
             {
                 if (player.activeInHierarchy && !body.isKinematic)
                 {
-                    body.velocity = player.transform.rotation * new Vector3(animator.GetFloat("HorizontalSpeed"), 0f, animator.GetFloat("VerticalSpeed"));
-                    player.transform.position += body.velocity * Time.fixedDeltaTime;
+                    Vector3 position = player.transform.position;
+                    bool lifted = animator.GetCurrentAnimatorStateInfo(0).tagHash == jumpTag;
+                    Vector3 velocity = player.transform.rotation * new Vector3(animator.GetFloat("HorizontalSpeed"), 0f, animator.GetFloat("VerticalSpeed"));
+                    velocity.y = lifted || position.y <= 0f ? 0f : body.velocity.y - 9.81f * Time.fixedDeltaTime;
+                    body.velocity = velocity;
+                    position += velocity * Time.fixedDeltaTime;
+                    position.y = lifted ? position.y : Mathf.Max(position.y, 0f);
+                    player.transform.position = position;
                 }
             };
             Engine.Loaded();
@@ -366,15 +373,16 @@ namespace Example
             }
         }
 
-        // Puts the player at the named object, as its clips would walk it there.
+        // Puts the player on the ground at the named object's x and z, as its clips would walk it there.
         public static bool Goto(string name)
         {
-            GameObject target = GameObject.Find(name);
+            GameObject target = Values.Find(name);
             if (target == null)
             {
                 return false;
             }
-            GameManager.instance.player.transform.position = target.transform.position;
+            Vector3 position = target.transform.position;
+            GameManager.instance.player.transform.position = new Vector3(position.x, 0f, position.z);
             return true;
         }
 
@@ -411,6 +419,8 @@ namespace Example
             GameObject preview = Make("PlayerPreview", shop.PlayerHats);
             shop.PlayerClone = preview.AddComponent<Hats>();
             shop.PlayerClone.Hat = new[] { Make("NoHat", preview), Make("CowboyHat", preview), Make("BowlerHat", preview) };
+            shop.PlayerClone.Hat[1].SetActive(false);
+            shop.PlayerClone.Hat[2].SetActive(false);
             shop.PlayerStandIdle = Make("PlayerStandIdle");
             shop.CylinderObj = Make("Cylinder", shopObject);
             shop.SellerAnimator = Make("Seller", shopObject).AddComponent<Animator>();

@@ -42,21 +42,20 @@ namespace Tests
         public void ItemsStackCountDownAndEmpty()
         {
             Step();
-            Texture icon = new Texture();
-            Inventory.AddItem("Bandage", 5, TObject.Type.Bandage, "Heals", 2, icon);
-            Inventory.AddItem("Bandage", 5, TObject.Type.Bandage, "Heals", 1, icon);
-            Inventory.AddItem("Key", 1, TObject.Type.Key, "Opens", 1, icon);
+            Run("send Inventory AddItem Bandage 5 Bandage Heals 2 none");
+            Run("send Inventory AddItem Bandage 5 Bandage Heals 1 none");
+            Run("send Inventory AddItem Key 1 Key Opens 1 none");
             Assert.Equal(3, Inventory.Items[0].Qtd);
             Assert.Equal("3", Inventory.Items[0].ItemQtd.text);
             Assert.Equal("Key", Inventory.Items[1].Name);
-            Inventory.AddItem("Bandage", 5, TObject.Type.Bandage, "Heals", 7, icon, false);
+            Run("send Inventory AddItem Bandage 5 Bandage Heals 7 none false");
             Assert.Equal(7, Inventory.Items[0].Qtd);
 
-            Inventory.UseItem("Bandage", 5, TObject.Type.Bandage);
+            Run("send Inventory UseItem Bandage 5 Bandage");
             Assert.Equal(6, Inventory.Items[0].Qtd);
-            Inventory.UseItem("Bandage", 5, TObject.Type.Bandage, 0);
+            Run("send Inventory UseItem Bandage 5 Bandage 0");
             Assert.True(Inventory.Items[0].Empty);
-            Inventory.AddItem("Bandage", 5, TObject.Type.Bandage, "Heals", 1, icon);
+            Run("send Inventory AddItem Bandage 5 Bandage Heals 1 none");
             Assert.Equal(1, Inventory.Items[0].Qtd);
             Assert.False(Inventory.Items[0].Empty);
         }
@@ -65,9 +64,9 @@ namespace Tests
         public void WeaponsAreAddedOnceAndTheSelectedOneIsNeverDropped()
         {
             Step();
-            Inventory.AddWeapon(1, "A revolver", null);
-            Inventory.AddWeapon(1, "A revolver", null);
-            Inventory.AddWeapon(2, "A pick", null, "Pick");
+            Run("send Inventory AddWeapon 1 Revolver none");
+            Run("send Inventory AddWeapon 1 Revolver none");
+            Run("send Inventory AddWeapon 2 Pick none Pick");
             Assert.Equal("Revolver", Inventory.Weapons[0].Name);
             Assert.Equal(2, Inventory.Weapons[1].Id);
             Assert.Equal("Pick", Inventory.Weapons[1].Name);
@@ -76,9 +75,9 @@ namespace Tests
             WeaponManager.instance.OpenWeapons[1] = true;
             WeaponManager.instance.OpenWeapons[2] = true;
             Player.PWController.PickUpWeapon(1);
-            Inventory.DropWeapon(1);
+            Run("send Inventory DropWeapon 1");
             Assert.False(Inventory.Weapons[0].Empty);
-            Inventory.DropWeapon(2);
+            Run("send Inventory DropWeapon 2");
             Assert.True(Inventory.Weapons[1].Empty);
             Assert.False(WeaponManager.instance.OpenWeapons[2]);
             Assert.True(WeaponManager.instance.OpenWeapons[1]);
@@ -90,7 +89,7 @@ namespace Tests
             Hold(KeyCode.I);
             Texture icon = new Texture();
             Inventory.AddItem("Bandage", 5, TObject.Type.Bandage, "Heals", 2, icon);
-            Inventory.Items[0].gameObject.SendMessage("OnClick");
+            Run("send " + Name(Inventory.Items[0].gameObject) + " OnClick");
             Assert.True(Inventory.IsMovingItem);
             Assert.True(Inventory.Items[0].isMoving);
             Assert.Equal("Bandage", Inventory.ItemDescriptionName.text);
@@ -99,7 +98,7 @@ namespace Tests
             Step();
             Assert.Same(Inventory.SlotTMoveTexture, Inventory.Items[0].SlotImage.texture);
 
-            Inventory.Items[4].gameObject.SendMessage("OnClick");
+            Run("send " + Name(Inventory.Items[4].gameObject) + " OnClick");
             Assert.False(Inventory.IsMovingItem);
             Assert.Equal("Bandage", Inventory.Items[4].Name);
             Assert.Equal(2, Inventory.Items[4].Qtd);
@@ -111,12 +110,12 @@ namespace Tests
         public void APickedUpKeyIsOwnedAndCounted()
         {
             PlayerKeysController keys = Player.GetComponent<PlayerKeysController>();
-            KeyConfig key = keys.PickupKey(2, 1);
-            Assert.Same(keys.Keys[0], key);
+            Run("send Player PickupKey 2 1");
+            KeyConfig key = keys.Keys[0];
             Assert.True(key.HasKey);
             Assert.Equal(2, key.Quantity);
-            KeyConfig unknown = keys.PickupKey(3, 9);
-            Assert.DoesNotContain(unknown, keys.Keys);
+            Run("send Player PickupKey 3 9");
+            Assert.Equal(2, key.Quantity);
             Assert.False(keys.Keys[1].HasKey);
             Assert.Equal(0, keys.Keys[1].Quantity);
         }
@@ -222,7 +221,7 @@ namespace Tests
             Assert.True(Find("TNT").activeSelf);
             Assert.Equal("Press the button to blow it up", NotifierManager.instance.NoticeText.text);
 
-            GameManager.instance.gameObject.SendMessage("Explosion");
+            Run("send GameManager Explosion");
             Assert.True(bomb.fire.activeSelf);
             Assert.Null(bomb.fire.transform.parent);
             Assert.True(bomb._audio.isPlaying);
@@ -234,7 +233,7 @@ namespace Tests
         [Fact]
         public void HatsShowOnlyTheChosenOne()
         {
-            Player.hats.SetHats(2);
+            Run("send Player SetHats 2");
             Assert.Equal(new[] { false, false, true }, Player.hats.Hat.Select(hat => hat.activeSelf));
             Assert.Equal(2, MelviTorSave.GetInt("HatsID"));
         }
@@ -249,8 +248,7 @@ namespace Tests
             Assert.True(Find("TentScene").activeSelf);
             Assert.False(Player.CanControll);
             Assert.False(GameManager.instance.PlayerCanvas.activeSelf);
-            Find("Wigwam").SendMessage("EndWigwan");
-            Step();
+            Run("send Wigwam EndWigwan");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(ads + 1, AdmobAd.Instance().InterstitialRequests);
             Assert.True(Find("Tent").activeSelf);

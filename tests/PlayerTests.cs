@@ -33,12 +33,10 @@ namespace Tests
         public void AimFireAndReloadTheRevolver()
         {
             Step();
-            Input.Hold(KeyCode.Mouse1);
-            Input.Hold(KeyCode.Mouse0);
-            Step(3);
+            Run("aim+fire 3");
             Assert.False(Player.IsAimed);
             Assert.Equal(6, Weapon(1).BulletsLeft);
-            Input.Release(KeyCode.Mouse0);
+            Input.Hold(KeyCode.Mouse1);
 
             Player.PWController.PickUpWeapon(1);
             Step(2);
@@ -188,14 +186,11 @@ namespace Tests
         public void ARollPicksItsSideAndABackwardRollIsRefused()
         {
             Step();
-            Input.Hold(KeyCode.S);
-            Hold(KeyCode.Space);
+            Run("S+Space");
             Assert.False(Player.PAnimator.GetBool("Roll"));
-            Input.Release(KeyCode.S);
             Step(20);
 
-            Input.Hold(KeyCode.D);
-            Hold(KeyCode.Space);
+            Run("D+Space");
             Assert.Equal(1, Player.PAnimator.GetInteger("RollSide"));
             Assert.True(Player.PAnimator.GetBool("Roll"));
         }
@@ -211,6 +206,8 @@ namespace Tests
             Assert.True(Player.PAnimator.GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Jump"));
             Assert.InRange(Player.transform.position.y, 0.1f, 0.8f);
             Assert.False(GameManager.instance.jump_over_button.activeSelf);
+            Step(100);
+            Assert.Equal(0f, Player.transform.position.y);
         }
 
         [Fact]

@@ -50,6 +50,18 @@ namespace Tests
             GameScene.Step(frames);
         }
 
+        // A command typed into the host; gives the line it prints.
+        protected static string Run(string command)
+        {
+            return Program.Run(command);
+        }
+
+        // The host's name of the object: NAME#N, the Nth object of that name.
+        protected static string Name(GameObject go)
+        {
+            return go.name + "#" + (Engine.Named(go.name).IndexOf(go) + 1);
+        }
+
         protected static void Hold(KeyCode key, int frames = 1)
         {
             Input.Hold(key);

@@ -32,34 +32,34 @@ namespace Tests
             Assert.False(GameManager.instance.PlayerCanvas.activeSelf);
             Near(Shop.playerPos.position, Player.transform.position);
 
-            Entry(Shop.ItemWeaponsUI, 0).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemWeaponsUI[0]) + " Buy");
             Assert.True(Shop.notenoughmoneyObj.activeSelf);
             Assert.False(WeaponManager.instance.OpenWeapons[1]);
             Step(251);
             Assert.False(Shop.notenoughmoneyObj.activeSelf);
 
             GameManager.instance.Money = 300f;
-            Entry(Shop.ItemWeaponsUI, 0).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemWeaponsUI[0]) + " Buy");
             Assert.Equal(200f, GameManager.instance.Money);
             Assert.True(WeaponManager.instance.OpenWeapons[1]);
             Assert.Same(Weapon(1), Player.PWController.CurrentSelectedWeapon);
             Assert.Equal("$ 200", Shop.MoneyText.text);
 
-            Entry(Shop.ItemAmmoUI, 0).gameObject.SendMessage("Buy");
-            Entry(Shop.ItemAmmoUI, 1).gameObject.SendMessage("Buy");
-            Entry(Shop.ItemAmmoUI, 2).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemAmmoUI[0]) + " Buy");
+            Run("send " + Name(Shop.ItemAmmoUI[1]) + " Buy");
+            Run("send " + Name(Shop.ItemAmmoUI[2]) + " Buy");
             Assert.Equal(3, Weapon(1).BulletBoxCount);
             Assert.Equal(1, WeaponManager.instance.bandagecount);
             Assert.Equal(2, Weapon(3).BulletsLeft);
             Assert.Equal(1, Weapon(3).BulletBoxCount);
             Assert.Equal(140f, GameManager.instance.Money);
 
-            Entry(Shop.ItemHatsUI, 0).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemHatsUI[0]) + " Buy");
             Assert.True(Player.hats.Hat[1].activeSelf);
             Assert.True(Shop.PlayerClone.Hat[1].activeSelf);
             Assert.Equal(90f, GameManager.instance.Money);
 
-            Shop.gameObject.SendMessage("CloseShop");
+            Run("send Shop CloseShop");
             Step();
             Assert.False(Shop.ShopPanel.activeSelf);
             Assert.True(Player.CanControll);
@@ -79,18 +79,18 @@ namespace Tests
             Assert.False(Entry(Shop.ItemHatsUI, 0).SetBtn.activeSelf);
 
             GameManager.instance.Money = 500f;
-            Entry(Shop.ItemWeaponsUI, 0).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemWeaponsUI[0]) + " Buy");
             Assert.Empty(Shop.ItemWeaponsUI);
             Assert.Equal("Revolver Ammo", Entry(Shop.ItemAmmoUI, 0).Name.text);
 
-            Entry(Shop.ItemHatsUI, 0).gameObject.SendMessage("Buy");
-            Entry(Shop.ItemHatsUI, 1).gameObject.SendMessage("Buy");
+            Run("send " + Name(Shop.ItemHatsUI[0]) + " Buy");
+            Run("send " + Name(Shop.ItemHatsUI[1]) + " Buy");
             ShopItemUI cowboy = Entry(Shop.ItemHatsUI, 0);
             ShopItemUI bowler = Entry(Shop.ItemHatsUI, 1);
             Assert.True(cowboy.SetBtn.activeSelf && !cowboy.BuyBtn.activeSelf && !cowboy.PriceText.gameObject.activeSelf);
             Assert.False(bowler.SetBtn.activeSelf || bowler.BuyBtn.activeSelf);
 
-            cowboy.gameObject.SendMessage("Set");
+            Run("send " + Name(cowboy.gameObject) + " Set");
             Assert.Equal(1, MelviTorSave.GetInt("HatsID"));
             Assert.True(Player.hats.Hat[1].activeSelf && !Player.hats.Hat[2].activeSelf);
             Assert.Equal(270f, GameManager.instance.Money);
@@ -100,10 +100,10 @@ namespace Tests
         public void TheHatsViewSwapsTheCameras()
         {
             OpenShop();
-            Shop.gameObject.SendMessage("OpenHats");
+            Run("send Shop OpenHats");
             Assert.True(Shop.Camera2.activeSelf && Shop.PlayerHats.activeSelf);
             Assert.False(Shop.Camera.activeSelf || Shop.PlayerStandIdle.activeSelf);
-            Shop.gameObject.SendMessage("ClooseHats");
+            Run("send Shop ClooseHats");
             Assert.True(Shop.Camera.activeSelf && Shop.PlayerStandIdle.activeSelf);
             Assert.False(Shop.Camera2.activeSelf || Shop.PlayerHats.activeSelf);
         }

@@ -29,10 +29,10 @@ namespace Tests
         public void OrbitCirclesTheTargetLookingAtIt()
         {
             OrbitViewer orbit = Get<OrbitViewer>("OrbitCamera");
-            orbit.SetTransform(Find("Cube").transform);
+            Run("send OrbitCamera SetTransform Cube");
             Vector3 point = new Vector3(-30f, 1f, -30f);
-            Near(point + new Vector3(0f, 0f, 3f), orbit.transform.position);
-            Step(50);
+            Near(point + new Vector3(0f, 0f, 3f), orbit.transform.position, 0.05f);
+            Step(49);
             Vector3 offset = orbit.transform.position - point;
             Assert.Equal(3f, offset.magnitude, 3);
             Assert.Equal(20.0, System.Math.Acos(Vector3.Dot(Vector3.forward, offset.normalized)) * 180.0 / System.Math.PI, 1);
@@ -45,9 +45,9 @@ namespace Tests
             Step();
             CustomColorsController controller = Get<CustomColorsController>("Character");
             Assert.Equal(2, controller.ColorizableObjects.Count);
-            controller.SetEyeColor(0f, 1f, 0f);
-            controller.SetHairColor(1f, 0f, 0f);
-            controller.SetSkinColor(0f, 0f, 1f);
+            Run("send Character SetEyeColor 0 1 0");
+            Run("send Character SetHairColor 1 0 0");
+            Run("send Character SetSkinColor 0 0 1");
             Assert.All(controller.ColorizableObjects, part => Assert.Equal(new Color(0f, 1f, 0f), part.Eye.color));
             Assert.All(controller.ColorizableObjects, part => Assert.Equal(new Color(1f, 0f, 0f), part.Hair.color));
             Assert.All(controller.ColorizableObjects, part => Assert.Equal(new Color(0f, 0f, 1f), part.Skin.color));

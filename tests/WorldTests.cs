@@ -28,7 +28,7 @@ namespace Tests
             Assert.False(GameManager.instance.PlayerCanvas.activeSelf);
             Assert.Equal(VehicleStatus.Player, wagon.vehicleStatus);
 
-            GPSManager.instance.NewPathMission(Find("Checkpoint"));
+            Run("send _System NewPathMission Checkpoint");
             Input.Hold(KeyCode.F);
             for (int i = 0; i < 60 && GameManager.instance._wagonDriver.playerWagonStatus == PlayerWagonStatus.Sit; i++)
             {
@@ -52,7 +52,7 @@ namespace Tests
         {
             Step();
             GPSManager gps = GPSManager.instance;
-            gps.NewPathMission(Find("Checkpoint"));
+            Run("send _System NewPathMission Checkpoint");
             GameObject marker = gps.MissionPath[0];
             Near(new Vector3(0f, 2129f, 0f), marker.transform.position);
             Near(new Vector3(0f, 2129f, -30f), marker.GetComponent<LineRenderer>().GetPosition(1));
@@ -78,7 +78,7 @@ namespace Tests
         {
             Step();
             GPSManager gps = GPSManager.instance;
-            gps.NewPathPlayer(Find("Bomb"));
+            Run("send _System NewPathPlayer Bomb");
             Assert.Single(gps.PlayerPath);
             Goto("EndPoint(Clone)");
             Assert.Empty(gps.PlayerPath);
@@ -96,20 +96,20 @@ namespace Tests
             Assert.Contains(icon, Object.FindObjectOfType<PedestrianManager>().CityHudObj);
 
             MiniMapItem horse = Get<MiniMapItem>("Horse");
-            Find("Horse").transform.position = new Vector3(20f, 0f, 20f);
+            Run("set Horse position 20,0,20");
             Step();
             Assert.True(horse.OnShow);
-            GameManager.OnSitHorse = true;
+            Run("set GameManager OnSitHorse true");
             Step();
             Assert.False(horse.OnShow);
-            GameManager.OnSitHorse = false;
+            Run("set GameManager OnSitHorse false");
             Step(2);
             Assert.True(horse.OnShow);
 
-            icon.SendMessage("OnMouseDown");
+            Run("send Icon(Clone) OnMouseDown");
             Assert.Single(GPSManager.instance.PlayerPath);
             Assert.Equal(new Vector3(0f, 2540f, 8f), GPSManager.instance.NowPlayerPos);
-            icon.SendMessage("OnMouseDown");
+            Run("send Icon(Clone) OnMouseDown");
             Assert.Empty(GPSManager.instance.PlayerPath);
         }
 
@@ -163,15 +163,15 @@ namespace Tests
         public void WolvesComeOnlyWhenEveryFlagAllows()
         {
             WolfSpawner wolves = WolfSpawner.instance;
-            WeaponManager.instance.OpenWeapons[1] = true;
-            GameManager.OnPlayerFall = true;
-            GameManager.OnCity = true;
+            Run("set WeaponManager OpenWeapons false,true,false,false,false");
+            Run("set GameManager OnPlayerFall true");
+            Run("set GameManager OnCity true");
             wolves.neathertime = 0.1f;
             Step(6);
             Assert.Null(Find("Wolf(Clone)"));
             Assert.InRange(wolves.neathertime, 120f, 479f);
 
-            GameManager.OnCity = false;
+            Run("set GameManager OnCity false");
             wolves.neathertime = 0.1f;
             Step(6);
             Near(wolves.spawnpos.position, Find("Wolf(Clone)").transform.position);

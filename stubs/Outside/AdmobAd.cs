@@ -1,4 +1,4 @@
-// Stand-in for the AdMob ad service: counts the interstitial ads asked for and shows none.
+// Stand-in for the AdMob ad service: counts the interstitial ads asked for, logs each and shows none.
 public class AdmobAd
 {
     private static AdmobAd instance;
@@ -17,5 +17,6 @@ public class AdmobAd
     public void LoadInterstitialAd()
     {
         InterstitialRequests++;
+        UnityEngine.Debug.Log("Interstitial ad asked for (" + InterstitialRequests + ")");
     }
 }

@@ -46,6 +46,7 @@ namespace UnityEngine
                 if (!ownMaterial)
                 {
                     sharedMaterial = sharedMaterial == null ? new Material() : new Material(sharedMaterial);
+                    sharedMaterial.name += " (Instance)";
                     ownMaterial = true;
                 }
                 return sharedMaterial;

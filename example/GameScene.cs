@@ -124,7 +124,6 @@ namespace Example
             AddStates(animator, "Roll", 0, "Roll");
             AddStates(animator, "StartCover", 0, "StartCover");
             AddStates(animator, "Cover", 0, "InCover");
-            AddStates(animator, "Grenade", 0, "Grenade");
             AddStates(animator, "Attack", 0, "Attack");
             AddStates(animator, "Reload", 0, "Reload");
             AddStates(animator, "Heal", 2, "Heal");
@@ -492,7 +491,7 @@ namespace Example
             zone.aiPrefab = Prefab(fighter);
             zone.treasureobj = Prefab(campTreasure);
             zone.treasurespawn = Make("TreasureSpawn", camp, 0f, 0f, 8f);
-            zone.aispawn = new[] { Make("Spawn", camp, 0f, 0f, 3f).transform };
+            zone.aispawn = new[] { Make("Spawn", camp, -3f, 0f, 3f).transform, Make("Spawn", camp, 3f, 0f, 3f).transform };
             zone.Savepos = Make("Savepos", camp, 0f, 0f, -10f).transform;
             zone.neartimer = 30f;
             foreach (float x in new[] { -4f, 4f })

@@ -32,6 +32,14 @@ namespace Tests
             Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
             Assert.True(Player.Health < 100f);
 
+            // Out of the gun's reach a shot misses, though shoothing stays set.
+            float health = Player.Health;
+            Place(0f, 66f);
+            Step(58);
+            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
+            Assert.Equal(health, Player.Health);
+            Place(0f, 190f);
+
             fighter.transform.position = new Vector3(0f, 0f, 191.5f);
             Step(2);
             Assert.Equal(AI.States.Melee, fighter.fsm.State);
@@ -43,6 +51,21 @@ namespace Tests
             Step(2);
             Assert.False(fighter.gameObject.activeSelf);
             Assert.Contains(fighter.gameObject, AIManager.instance.DeactiveAI);
+        }
+
+        [Fact]
+        public void EachFighterTakesItsOwnGuardPoint()
+        {
+            Place(0f, 120f);
+            Step(5);
+            AI first = Find("Bandit(Clone)").GetComponent<AI>();
+            AI second = Example.Values.Find("Bandit(Clone)#2").GetComponent<AI>();
+            Assert.NotNull(first.pos);
+            Assert.NotNull(second.pos);
+            Assert.NotSame(first.pos, second.pos);
+            Place(0f, 190f);
+            Step(50);
+            Assert.Equal(AI.States.Attack, second.fsm.State);
         }
 
         [Fact]
@@ -64,7 +87,10 @@ namespace Tests
             AIManager.instance.MinGrenadeTime = 0.5f;
             AIManager.instance.MaxGrenadeTime = 0.5f;
             Step();
-            Fighter.WeaponGM.GetComponent<EnemyShoot>().enabled = false;
+            Run("set Gun enabled false");
+            Run("set Gun#2 enabled false");
+            // Each of the two fighters throws one: the first blast takes the armor, the second 50 health.
+            Player.armor = 60f;
             Place(0f, 190f);
             Step(80);
             GameObject grenade = Find("BanditGrenade(Clone)");
@@ -74,6 +100,7 @@ namespace Tests
             Assert.Null(Find("BanditGrenade(Clone)"));
             Assert.True(Find("Fire").activeSelf);
             Assert.Equal(50f, Player.Health);
+            Assert.Equal(0f, Player.armor);
         }
     }
 }

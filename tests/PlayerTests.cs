@@ -110,6 +110,8 @@ namespace Tests
         public void AGrenadeLeavesAlongThePredictedArc()
         {
             Player.PWController.PickUpWeapon(4);
+            Run("fire 10");
+            Assert.Null(Find("ThrownGrenade(Clone)"));
             Input.Hold(KeyCode.Mouse1);
             Step(3);
             Assert.True(Player.IsHoldingGrenade);
@@ -119,7 +121,7 @@ namespace Tests
             Vector3 later = Player.PredictionLine.GetPosition(10);
             Assert.True(later.z > first.z);
 
-            Hold(KeyCode.Mouse0);
+            Hold(KeyCode.Mouse0, 6);
             GameObject grenade = Find("ThrownGrenade(Clone)");
             Assert.NotNull(grenade);
             Near(Player.GetStartingVelocity(), grenade.GetComponent<Rigidbody>().velocity);

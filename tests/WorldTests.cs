@@ -149,7 +149,7 @@ namespace Tests
             Object.Destroy(camp.treasure);
             Step(30);
             Assert.NotNull(camp.treasure);
-            Assert.Equal(2, AIManager.instance.DeactiveAI.Count);
+            Assert.Equal(4, AIManager.instance.DeactiveAI.Count);
 
             Place(0f, 195f);
             Step();

@@ -208,6 +208,7 @@ namespace MelviTor {
                     if (!aip.busy) {
                         pos = aip;
                         aip.busy = true;
+                        break;
                     }
                 }
                 // With no free guard point, the player becomes the target.

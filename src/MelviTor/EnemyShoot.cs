@@ -3,7 +3,8 @@ using UnityEngine;
 namespace MelviTor
 {
     /// <summary>
-    /// A fighter's gun: while shoothing, hits the fighter's target every FireRate seconds.
+    /// A fighter's gun: while shoothing, fires every FireRate seconds a ray from the fighter toward its
+    /// target, reaching ShootDistance; the target is hurt only when the ray meets it.
     /// </summary>
     public class EnemyShoot : MonoBehaviour
     {
@@ -22,6 +23,11 @@ namespace MelviTor
             }
             nextShot = Time.time + FireRate;
             Vector3 from = BaseAI.transform.position;
+            RaycastHit hit;
+            if (!Physics.Raycast(from + Vector3.up, target.transform.position - from, out hit, BaseAI.ShootDistance) || hit.collider.gameObject != target)
+            {
+                return;
+            }
             PlayerController player = target.GetComponent<PlayerController>();
             HorseController horse = target.GetComponent<HorseController>();
             if (player != null)

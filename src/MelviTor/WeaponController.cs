@@ -107,7 +107,9 @@ namespace MelviTor
             player.WeaponId = id;
             player.IsPickAxe = selected != null && selected.BulletType == BulletType.Type.Pick;
             IsGreanade = selected != null && selected.BulletType == BulletType.Type.Grenade;
-            WeaponManager.instance.nowWeapon = id;
+            // A thrown weapon leaves nowWeapon at 0: the player's grenade branch (Fire2 holds it, Fire1
+            // throws) takes it, not the firing branch.
+            WeaponManager.instance.nowWeapon = IsGreanade ? 0 : id;
             lefthand.nowweaponid = id;
             lefthand.targer = selected == null ? null : selected.LeftHandIK;
         }

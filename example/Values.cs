@@ -154,10 +154,17 @@ namespace Example
             {
                 return "none";
             }
-            if (value is string || value is bool || value is float || value is double || value is Delegate)
+            switch (value)
             {
-                return value is string ? "\"" + value + "\"" : value is bool ? value.ToString().ToLowerInvariant()
-                    : value is Delegate call ? call.Method.Name : Convert.ToDouble(value, Invariant).ToString("0.##", Invariant);
+                case string text:
+                    return "\"" + text + "\"";
+                case bool flag:
+                    return flag ? "true" : "false";
+                case float _:
+                case double _:
+                    return Convert.ToDouble(value, Invariant).ToString("0.##", Invariant);
+                case Delegate call:
+                    return call.Method.Name;
             }
             Type type = value.GetType();
             if (type.IsPrimitive || type.IsEnum || type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == type)

@@ -44,7 +44,7 @@ namespace Tests
             Assert.False(GameManager.instance.carCanvas.activeSelf);
             Assert.Equal(VehicleStatus.EmptyOn, wagon.vehicleStatus);
             Assert.False(GameManager.OnWagon);
-            Assert.Equal(2, GPSManager.instance.MissionPath.Count);
+            Assert.Single(GPSManager.instance.MissionPath);
         }
 
         [Fact]
@@ -59,11 +59,13 @@ namespace Tests
             Assert.True(marker.GetComponent<GPSPoint>().First);
             Near(new Vector3(0f, 0f, -30f), Find("EndPoint(Clone)").transform.position);
 
+            // A rebuild replaces the markers instead of adding to them.
             gps.UpdatePath();
-            Assert.Equal(2, gps.MissionPath.Count);
-            Assert.Same(gps.MissionPath[1].GetComponent<GPSPoint>(), marker.GetComponent<GPSPoint>().NextPoint);
-            Step();
             Assert.Single(gps.MissionPath);
+            Assert.NotSame(marker, gps.MissionPath[0]);
+            marker = gps.MissionPath[0];
+            Step();
+            Assert.Same(marker, gps.MissionPath[0]);
 
             Place(5f, -10f);
             Step();

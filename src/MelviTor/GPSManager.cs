@@ -99,6 +99,7 @@ namespace MelviTor
 				return;
 			}
 			HaveStartPathMission = true;
+			ClearPathMission("1");
 			NavMesh.CalculatePath(player.position, targetMissionobj.transform.position, -1, pathMissiom);
 			if (!OnceMission && pathMissiom.corners.Length != 0)
 			{
@@ -138,6 +139,8 @@ namespace MelviTor
 		public void EndPathMission()
 		{
 			ClearPathMission("1");
+			HaveStartPathMission = false;
+			targetMissionobj = null;
 			OnceMission = false;
 		}
 
@@ -150,14 +153,14 @@ namespace MelviTor
 		}
 
 		/// <summary>
-		/// Unlike the mission route, the player route is cleared before every recalculation.
+		/// Like the mission route, the player route is cleared before every recalculation.
 		/// </summary>
 		public void StartPathPlayer()
 		{
 			if (targetPlayerobj != null)
 			{
-				HaveStartPathMission = true;
 				ClearPathPlayer();
+				HaveStartPathPlayer = true;
 				NavMesh.CalculatePath(player.position, targetPlayerobj.transform.position, -1, pathPlayer);
 				if (!OncePlayer && pathPlayer.corners.Length != 0)
 				{
@@ -192,7 +195,7 @@ namespace MelviTor
 
 		public void EndPathPlayer()
 		{
-			HaveStartPathMission = false;
+			HaveStartPathPlayer = false;
 			ClearPathPlayer();
 			OncePlayer = false;
 		}

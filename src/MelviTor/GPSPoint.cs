@@ -30,8 +30,8 @@ namespace MelviTor
 
 		/// <summary>
 		/// The First marker is consumed on exit, because the player starts inside it. Other markers
-		/// are consumed on entry. Consuming passes NextMe on and removes the marker from
-		/// MissionPath.
+		/// are consumed on entry. Consuming passes NextMe on and removes the marker from its
+		/// route's list.
 		/// </summary>
 		private void OnTriggerEnter(Collider other)
 		{
@@ -41,7 +41,7 @@ namespace MelviTor
 				{
 					NextPoint.NextMe = true;
 				}
-				gpsmanager.MissionPath.Remove(base.gameObject);
+				(type == GPSPointType.Mission ? gpsmanager.MissionPath : gpsmanager.PlayerPath).Remove(base.gameObject);
 				Object.Destroy(base.gameObject);
 			}
 		}
@@ -54,7 +54,7 @@ namespace MelviTor
 				{
 					NextPoint.NextMe = true;
 				}
-				gpsmanager.MissionPath.Remove(base.gameObject);
+				(type == GPSPointType.Mission ? gpsmanager.MissionPath : gpsmanager.PlayerPath).Remove(base.gameObject);
 				Object.Destroy(base.gameObject);
 			}
 		}

@@ -13,14 +13,15 @@ namespace MelviTor
 		public bool NotPlayerPath;
 
 		/// <summary>
-		/// A tap toggles per icon: the first tap requests a route to the item, the next clears the
-		/// player route.
+		/// A tap toggles: a tap requests a route to the item, unless the player route already leads
+		/// to it; then the tap clears the player route.
 		/// </summary>
 		private void OnMouseDown()
 		{
 			if (!NotPlayerPath)
 			{
 				Debug.Log("Tap");
+				OnSelect = GPSManager.instance.HaveStartPathPlayer && GPSManager.instance.targetPlayerobj == _minimapitem.gameObject;
 				if (!OnSelect)
 				{
 					_minimapitem.PlayerPath();

@@ -10,12 +10,12 @@ public class OrbitViewer : MonoBehaviour
     private Vector3 TargetPos = Vector3.zero;
 
     /// <summary>
-    /// Sets the orbit target. Position is reset only when the target changes.
+    /// Sets the orbit target. Position is reset only when the target changes or was never placed.
     /// </summary>
     public void SetTransform(Transform t)
     {
         this.OrbitEnabled = true;
-        if (t != this.Target)
+        if (t != this.Target || this.TargetPos == Vector3.zero)
         {
             this.Target = t;
             this.TargetPos = t.position + this.Offset;

@@ -32,9 +32,9 @@ namespace Tests
         public void TheInventoryLaysOutItemAndWeaponSlots()
         {
             Step();
-            Assert.Equal(18, Inventory.Items.Count);
-            Assert.Equal(3, Inventory.Weapons.Count);
-            Near(new Vector3(193f, -80f, 0f), Inventory.Items[8].transform.localPosition);
+            Assert.Equal(15, Inventory.Items.Count);
+            Assert.Equal(Player.PWController.Weapons.Length, Inventory.Weapons.Count);
+            Near(new Vector3(193f, -80f, 0f), Inventory.Items[7].transform.localPosition);
             Assert.All(Inventory.Items, item => Assert.True(item.Locked && item.Empty));
         }
 
@@ -102,6 +102,8 @@ namespace Tests
             Assert.False(Inventory.IsMovingItem);
             Assert.Equal("Bandage", Inventory.Items[4].Name);
             Assert.Equal(2, Inventory.Items[4].Qtd);
+            Assert.False(Inventory.Items[4].Empty);
+            Assert.True(Inventory.Items[0].Empty);
             Assert.Equal("Item", Inventory.Items[0].Name);
             Assert.Equal(0, Inventory.Items[0].Id);
         }
@@ -228,6 +230,11 @@ namespace Tests
             Assert.Equal(50f, Player.Health);
             Assert.Null(GameManager.instance.ExplosionObj);
             Assert.False(GameManager.instance.ExplosionBtn.activeSelf);
+
+            // A bomb without a fire object still blows.
+            Run("set Bomb fire none");
+            Run("send Bomb Boom");
+            Assert.Equal(0f, Player.Health);
         }
 
         [Fact]

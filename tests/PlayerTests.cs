@@ -49,9 +49,11 @@ namespace Tests
             Hold(KeyCode.Mouse0, 10);
             Assert.Equal(4, Weapon(1).BulletsLeft);
 
+            // The reload takes 2 s and one box, however long Fire1 is held meanwhile.
             Weapon(1).BulletsLeft = 0;
-            Hold(KeyCode.Mouse0);
-            Step();
+            Hold(KeyCode.Mouse0, 50);
+            Assert.Equal(0, Weapon(1).BulletsLeft);
+            Step(60);
             Assert.Equal(6, Weapon(1).BulletsLeft);
             Assert.Equal(1, Weapon(1).BulletBoxCount);
         }
@@ -101,7 +103,7 @@ namespace Tests
             Assert.Equal(2, Weapon(1).BulletBoxCount);
             Weapon(1).BulletsLeft = 3;
             Hold(KeyCode.R);
-            Step(3);
+            Step(100);
             Assert.Equal(1, Weapon(1).BulletBoxCount);
             Assert.Equal(6, Weapon(1).BulletsLeft);
         }
@@ -136,6 +138,7 @@ namespace Tests
             Hold(KeyCode.X);
             Assert.True(Player.IsInCover);
             Assert.True(Player.IsCrouched);
+            Near(new Vector3(0f, 0f, -1f), Player.transform.forward);
             Assert.False(Player.btn_cover[0].activeSelf);
             Assert.True(Player.btn_cover[1].activeSelf);
             Step(5);
@@ -200,7 +203,7 @@ namespace Tests
         [Fact]
         public void AVaultLiftsThePlayerTowardTheObstaclesHeight()
         {
-            Place(-8f, -9.2f);
+            Place(-8f, -6.8f, 180f);
             Step(2);
             Assert.True(GameManager.instance.jump_over_button.activeSelf);
             Hold(KeyCode.E);
@@ -208,8 +211,19 @@ namespace Tests
             Assert.True(Player.PAnimator.GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Jump"));
             Assert.InRange(Player.transform.position.y, 0.1f, 0.8f);
             Assert.False(GameManager.instance.jump_over_button.activeSelf);
+            Near(new Vector3(0f, 0f, -1f), Player.transform.forward);
             Step(100);
             Assert.Equal(0f, Player.transform.position.y);
+
+            // A wall that the chest ray meets and the top ray clears is jumped, facing it.
+            Run("set Obstacle JumpType JumpWall");
+            Run("set Obstacle localScale 2,2.5,1");
+            Run("set Obstacle position -8,1.25,-8");
+            Place(-8f, -6.8f, 180f);
+            Step(2);
+            Hold(KeyCode.E);
+            Assert.True(Player.PAnimator.GetBool("JumpWall"));
+            Near(new Vector3(0f, 0f, -1f), Player.transform.forward);
         }
 
         [Fact]
@@ -256,6 +270,11 @@ namespace Tests
         public void TheHudShowsRoundsAndHealth()
         {
             PlayerGUI gui = Get<PlayerGUI>("HUD");
+            // Until there is a player controller, the HUD waits for one.
+            gui.PController = null;
+            Player.gameObject.SetActive(false);
+            Step();
+            Player.gameObject.SetActive(true);
             Step();
             Assert.False(gui.Bullets.enabled);
             Player.PWController.PickUpWeapon(1);

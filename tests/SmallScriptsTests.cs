@@ -37,6 +37,13 @@ namespace Tests
             Assert.Equal(3f, offset.magnitude, 3);
             Assert.Equal(20.0, System.Math.Acos(Vector3.Dot(Vector3.forward, offset.normalized)) * 180.0 / System.Math.PI, 1);
             Near(offset.normalized * -1f, orbit.transform.forward);
+
+            // A target set beforehand is placed on the first frame.
+            OrbitViewer preset = new GameObject("Preset").AddComponent<OrbitViewer>();
+            preset.Target = Find("Cube").transform;
+            preset.OrbitEnabled = true;
+            Step();
+            Assert.Equal(3f, (preset.transform.position - point).magnitude, 3);
         }
 
         [Fact]

@@ -55,15 +55,18 @@ namespace MelviTor
 		}
 
 		/// <summary>
-		/// PlayerIcon is looked up by clone name, so that icon must already be spawned. An active
-		/// route whose markers have all been consumed is rebuilt from the player's current
-		/// position.
+		/// PlayerIcon is looked up by clone name until that icon is spawned. An active route whose
+		/// markers have all been consumed is rebuilt from the player's current position.
 		/// </summary>
 		private void Update()
 		{
 			if (PlayerIcon == null)
 			{
-				PlayerIcon = GameObject.Find("PlayerIcon(Clone)").transform;
+				GameObject icon = GameObject.Find("PlayerIcon(Clone)");
+				if (icon != null)
+				{
+					PlayerIcon = icon.transform;
+				}
 			}
 			if (HaveStartPathMission && MissionPath.Count == 0)
 			{

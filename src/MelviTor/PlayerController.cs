@@ -410,7 +410,7 @@ namespace MelviTor
         private void Awake()
         {
 
-            if (this.PAnimator == null)
+            if (this.AimController == null)
             {
                 this.AimController = base.gameObject.GetComponent<AimController>();
             }
@@ -699,7 +699,7 @@ namespace MelviTor
                     }
                     else if (CurrentSpeed > 0)
                     {
-                        velocity = -CurrentSpeed;
+                        velocity = CurrentSpeed;
                     }
                     else
                     {
@@ -1394,7 +1394,8 @@ namespace MelviTor
             // chest-height ray then finds nothing, the cover is low and the player crouches.
             if (Physics.Raycast(pDown, PTransform.forward, out coverHit, 0.5f))
             {
-                if (!Physics.Raycast(pMiddle, PTransform.forward, out coverHit, 0.5f))
+                RaycastHit chestHit;
+                if (!Physics.Raycast(pMiddle, PTransform.forward, out chestHit, 0.5f))
                 {
                     IsCrouched = true;
                 }
@@ -1611,7 +1612,8 @@ namespace MelviTor
                 }
             }
 
-            if (IsReloading)
+            // IsReloading only holds until the next Update; the Reload bool holds until waitReload ends.
+            if (IsReloading || PAnimator.GetBool("Reload"))
             {
                 return;
             }
@@ -1654,7 +1656,8 @@ namespace MelviTor
         IEnumerator waitReload()
         {
             PAnimator.SetBool("Reload", true);
-            yield return new WaitForSeconds(ReloadHashTag);
+            // The reload lasts as long as the hand's reload lock (IKHand.Realod, 2 s).
+            yield return new WaitForSeconds(2f);
             if (PAnimator.GetBool("Reload"))
             {
                 PAnimator.SetBool("Reload", false);
@@ -1702,10 +1705,9 @@ namespace MelviTor
             for (int i = 0; i < 360; ++i)
             {
                 // Point i is the position after i fixed steps, so the 360 vertices span 360 *
-                // fixedDeltaTime seconds of flight (7.2 s at 0.02). The gravity vector here is
-                // passed on its own and is separate from the one used for startingVelocity in
-                // Update.
-                Vector3 end = GetTrajectoryPoint(PCamera.LookAt.position, startingVelocity, i, 1f, new Vector3(0, -3, 0));
+                // fixedDeltaTime seconds of flight (7.2 s at 0.02), under the same gravity that
+                // startingVelocity is solved with in Update.
+                Vector3 end = GetTrajectoryPoint(PCamera.LookAt.position, startingVelocity, i, 1f, new Vector3(0, -9.8f, 0));
                 Vector3 direction = end - start;
                 direction.Normalize();
                 float distance = Vector3.Distance(end, start);
@@ -1716,7 +1718,7 @@ namespace MelviTor
                 if (Physics.Raycast(start, direction, out hit, distance))
                 {
                     PredictionLine.SetPosition(i, hit.point);
-                    PredictionLine.SetVertexCount(i);
+                    PredictionLine.SetVertexCount(i + 1);
                     break;
                 }
                 start = end;
@@ -2074,6 +2076,8 @@ namespace MelviTor
                 return false;
             }
             RaycastHit hit;
+            // The middle and top rays write here, so hit keeps the knee ray's surface.
+            RaycastHit aboveHit;
             float maxstepOverDist = 1f;
 
             float charHeight = PTransform.lossyScale.y;
@@ -2112,7 +2116,7 @@ namespace MelviTor
                     // If the middle ray is free, the obstacle is below chest height and can be
                     // stepped onto or vaulted. If the middle ray is blocked but the top ray is
                     // free, a JumpWall uses the larger 4.6 lift.
-                    bool stepCheck = Physics.Raycast(pMiddle, PTransform.forward, out hit, maxstepOverDist);
+                    bool stepCheck = Physics.Raycast(pMiddle, PTransform.forward, out aboveHit, maxstepOverDist);
 
                     if (!stepCheck && jumpType == "JumpOver")
                     {
@@ -2127,7 +2131,7 @@ namespace MelviTor
                         return true;
                     }
 
-                    bool uperCheck = Physics.Raycast(pTop, PTransform.forward, out hit, maxstepOverDist);
+                    bool uperCheck = Physics.Raycast(pTop, PTransform.forward, out aboveHit, maxstepOverDist);
                     if (!uperCheck && stepCheck)
                     {
                         if (jump == "JumpWall")

@@ -37,6 +37,10 @@ public class PlayerGUI : MonoBehaviour {
         {
             // Searched again every frame while unset.
             PController = FindObjectOfType<PlayerController>();
+            if (PController == null)
+            {
+                return;
+            }
         }
 
         if (wp == null)

@@ -234,6 +234,7 @@ public class PlayerInventory : MonoBehaviour {
 		Texture Image = target.InventoryImage;      
         int Id = target.Id;
         int Qtd = target.Qtd;        
+        bool Empty = target.Empty;
 		
 
         // The list is chosen by the moving item's type alone, and target.Position indexes that
@@ -247,7 +248,8 @@ public class PlayerInventory : MonoBehaviour {
             Items[target.Position].InventoryImage = movingItem.InventoryImage;
             Items[target.Position].Id = movingItem.Id;
             Items[target.Position].Qtd = movingItem.Qtd;
-            // Locked and Empty are not swapped; they stay with the slot.
+            Items[target.Position].Empty = movingItem.Empty;
+            // Locked is not swapped; it stays with the slot.
             Items[target.Position].isMoving = false;
             //now the source slot will get the temporary info variable
             Items[Position].Name = Name;
@@ -256,6 +258,7 @@ public class PlayerInventory : MonoBehaviour {
             Items[Position].InventoryImage = Image;
             Items[Position].Id = Id;
             Items[Position].Qtd = Qtd;
+            Items[Position].Empty = Empty;
             Items[Position].isMoving = false;
         }
         else
@@ -267,6 +270,7 @@ public class PlayerInventory : MonoBehaviour {
             Weapons[target.Position].InventoryImage = movingItem.InventoryImage;
             Weapons[target.Position].Id = movingItem.Id;
             Weapons[target.Position].Qtd = movingItem.Qtd;
+            Weapons[target.Position].Empty = movingItem.Empty;
             Weapons[target.Position].isMoving = false;
             //now the source slot will get the temporary info variable
             Weapons[Position].Name = Name;
@@ -275,6 +279,7 @@ public class PlayerInventory : MonoBehaviour {
             Weapons[Position].InventoryImage = Image;
             Weapons[Position].Id = Id;
             Weapons[Position].Qtd = Qtd;
+            Weapons[Position].Empty = Empty;
             Weapons[Position].isMoving = false;
         }
 
@@ -300,9 +305,8 @@ public class PlayerInventory : MonoBehaviour {
 		y = -10;
         for (int iL = 0; iL < NumberOfLines; iL++)
 		{
-            // Each row holds ItemsPerLine + 1 slots, six with the default of 5, while the wrap
-            // below happens when i reaches 5 whatever ItemsPerLine is.
-            for (int i = 0; i < ItemsPerLine + 1; i++)
+            // Each row holds ItemsPerLine slots and wraps after its last one.
+            for (int i = 0; i < ItemsPerLine; i++)
             {
                 GameObject slotObj = GameObject.Instantiate(SlotPrefab) as GameObject;
                 slotObj.transform.SetParent(ItemsList.transform);
@@ -334,7 +338,7 @@ public class PlayerInventory : MonoBehaviour {
                 Items.Add(item);
 
                 x = x + 92;
-                if(i == 5)
+                if(i == ItemsPerLine - 1)
                 {
                     x = 9;
                     y = y - 70;
@@ -358,16 +362,15 @@ public class PlayerInventory : MonoBehaviour {
         int numberOfItems = PController.PWController.Weapons.Length;
         for (int iL = 0; iL < NumberOfLines; iL++)
 		{
-            // Slot creation stops once c + 1 reaches the weapon count, so 4 weapons give 3 slots
-            // and one or none gives no slots.
-            if((c + 1) >= numberOfItems)
+            // Slot creation stops once c reaches the weapon count, so 4 weapons give 4 slots.
+            if(c >= numberOfItems)
             {
                 break;
             }
 
-            for (int i = 0; i < ItemsPerLine + 1; i++)
+            for (int i = 0; i < ItemsPerLine; i++)
             {
-                if ((c + 1) >= numberOfItems)
+                if (c >= numberOfItems)
                 {
                     break;
                 }
@@ -398,7 +401,7 @@ public class PlayerInventory : MonoBehaviour {
                 Weapons.Add(item);
 
                 x = x + 92;
-                if (i == 5)
+                if (i == ItemsPerLine - 1)
                 {
                     x = 9;
                     y = y - 70;

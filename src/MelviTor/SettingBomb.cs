@@ -110,11 +110,10 @@ namespace MelviTor
 		/// </summary>
 		public void Boom()
 		{
-			if (fore)
+			if (fore && fire != null)
 			{
 				fire.transform.parent = null;
 			}
-			fire.SetActive(true);
 			_audio.Play();
 			if (anim != null)
 			{

@@ -35,7 +35,14 @@ namespace Tests
                 Step();
             }
             Input.Release(KeyCode.F);
-            Step(2);
+            // The player steps out to the handle while the clip plays, then gets control back.
+            int frames = 0;
+            for (; frames < 60 && Player.transform.parent != null; frames++)
+            {
+                Step();
+            }
+            Assert.InRange(frames, 40, 59);
+            Near(Find("HandleTrigger").transform.position, Player.transform.position);
             Assert.Null(Player.transform.parent);
             Assert.True(Player.enabled && Player.PCollider.enabled);
             Assert.True(TransportManager.manager.playerCamera.enabled);

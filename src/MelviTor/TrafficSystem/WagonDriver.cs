@@ -132,8 +132,8 @@ namespace MelviTor.TrafficSystem
                         this.m_AIVehicle.vehicleStatus = VehicleStatus.EmptyOn;
                         this.playerWagonStatus += 1;
                     }
-                    // Pins the player to the offset stored in Vec. Until SetIDle first assigns it,
-                    // Vec is zero, which is the parent's origin.
+                    // Pins the player to the offset stored in Vec, zero at the start of every ride,
+                    // which is the parent's origin.
                     if (base.transform.localPosition != this.Vec)
                     {
                         base.transform.localPosition = this.Vec;
@@ -147,8 +147,8 @@ namespace MelviTor.TrafficSystem
                     this.playerWagonStatus += 1;
                     break;
                 }
-                // The restore steps below run in the first frame this state is reached, whatever
-                // the animator's progress. Clearing gettingOnCar then stops further GetinCar
+                // The player steps toward the handle while the clip plays; the restore steps below
+                // run once it has finished. Clearing gettingOnCar then stops further GetinCar
                 // calls.
                 case PlayerWagonStatus.SetIDle:
                 {
@@ -166,6 +166,11 @@ namespace MelviTor.TrafficSystem
                         base.transform.position = Vector3.MoveTowards(base.transform.position, handleTrigger.position, Time.deltaTime * 3f);
                         base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, handleTrigger.rotation, Time.deltaTime * 250f);
                         this.Vec = base.transform.position;
+                        break;
+                    }
+                    else
+                    {
+                        break;
                     }
                     this._manager.carCanvas.SetActive(false);
                     this._manager.PlayerCanvas.SetActive(true);
@@ -181,6 +186,8 @@ namespace MelviTor.TrafficSystem
                     GPSManager.instance.StartPathMission();
                     GPSManager.instance.StartPathPlayer();
                     this.playerWagonStatus = PlayerWagonStatus.Idle;
+                    // The next ride pins the player to the seat's origin again.
+                    this.Vec = Vector3.zero;
                     base.gameObject.transform.localScale = new Vector3(90f, 90f, 90f);
                     GameManager.OnWagon = false;
                     break;

@@ -31,6 +31,7 @@ namespace Tests
             Assert.Equal(AI.States.Attack, fighter.fsm.State);
             Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
             Assert.True(Player.Health < 100f);
+            Assert.Equal(100f, Get<HorseController>("Horse").Health);
 
             // Out of the gun's reach a shot misses, though shoothing stays set.
             float health = Player.Health;
@@ -46,6 +47,10 @@ namespace Tests
             fighter.transform.position = new Vector3(0f, 0f, 196f);
             Step(2);
             Assert.Equal(AI.States.Attack, fighter.fsm.State);
+
+            // Once the player has left the camp, the fighter goes back to its guard point and swings at no one.
+            Place(0f, 120f);
+            Step(200);
 
             Place(0f, 0f);
             Step(2);
@@ -66,6 +71,18 @@ namespace Tests
             Place(0f, 190f);
             Step(50);
             Assert.Equal(AI.States.Attack, second.fsm.State);
+        }
+
+        [Fact]
+        public void AFighterWithoutAGuardPointPursuesThePlayer()
+        {
+            AIManager.instance.posAI.RemoveAt(1);
+            Place(0f, 186f);
+            Step(150);
+            AI free = AIManager.instance._allAI.Find(ai => ai.pos == null);
+            Assert.Same(Player.gameObject, free.target);
+            Assert.Equal(AI.States.Attack, free.fsm.State);
+            Assert.True(Vector3.Distance(free.transform.position, Player.transform.position) <= free.ShootDistance);
         }
 
         [Fact]

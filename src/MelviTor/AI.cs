@@ -269,7 +269,8 @@ namespace MelviTor {
             }
             
             if (target != null) {
-                if (_horse != null) {
+                // Only the horse this fighter attacks, within ShootDistance, is hurt.
+                if (_horse != null && target == _horse.gameObject && Vector3.Distance(transform.position, target.transform.position) <= ShootDistance) {
                     _horse.GetComponent<HorseController>().Damage(10);
                 }
 
@@ -366,7 +367,10 @@ namespace MelviTor {
                 fsm.ChangeState(States.Attack);
             }
 
-            _pc.ApplyDamage(0.1f, 3, new Vector3(0,0,0), new Vector3(0,0,0), transform.position, false, string.Empty);
+            // Only a player target takes the blows; a guard point or a rival has no PlayerController.
+            if (_pc != null) {
+                _pc.ApplyDamage(0.1f, 3, new Vector3(0,0,0), new Vector3(0,0,0), transform.position, false, string.Empty);
+            }
         }
 
         void Melee_Exit() {
@@ -457,13 +461,17 @@ namespace MelviTor {
             anim.SetBool("Run", true);
             if (target == null) {
                 SearchTarget();
+                // With no rival found, SearchTarget has already sent the fighter back to Wander or Idle.
+                if (target == null) {
+                    return;
+                }
             }
             if (Vector3.Distance(transform.position, target.transform.position) <= SeeDistance || !GameManager.OnDeadPlayer) {
                 if (HasArrived()) {
                     fsm.ChangeState(States.ArrivedEvent);
                 }
                 RotateTowards(target.transform);
-                nav.SetDestination(pos.gameObject.transform.position);
+                SetDestination(target.transform.position);
             } else {
                 Debug.Log("Purs4");
                 fsm.ChangeState(States.Idle);

@@ -1,7 +1,6 @@
 namespace MelviTor
 {
     using System.Collections;
-    using System.Runtime.CompilerServices;
     using UnityEngine;
     using uSky;
 

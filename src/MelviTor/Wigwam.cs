@@ -1,6 +1,5 @@
 namespace MelviTor
 {
-    using System.Runtime.CompilerServices;
     using UnityEngine;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace MelviTor.TrafficSystem
 {
     using System;
-    using System.Runtime.CompilerServices;
     using UnityEngine;
     
     /// <summary>

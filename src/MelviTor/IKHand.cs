@@ -66,7 +66,7 @@ namespace MelviTor
 		{
 			if (!pickupobject)
 			{
-				if (!(targer == null) && ((set && !JumpNow) || (setingsmode && !JumpNow) || (pickupobject && !JumpNow)))
+				if (targer != null && ((set && !JumpNow) || (setingsmode && !JumpNow) || (pickupobject && !JumpNow)))
 				{
 					anim.SetIKPosition(goal, targer.position);
 					anim.SetIKRotation(goal, targer.rotation);

@@ -31,7 +31,7 @@ namespace MelviTor
 		/// </summary>
 		private void OnTriggerStay(Collider other)
 		{
-			if (!(other.tag != "Player"))
+			if (other.tag == "Player")
 			{
 				if (_gamemanager.jump_over_button.activeSelf)
 				{
@@ -43,7 +43,7 @@ namespace MelviTor
 
 		private void OnTriggerExit(Collider other)
 		{
-			if (!(other.tag != "Player") && _gamemanager.jump_over_button.activeSelf)
+			if (other.tag == "Player" && _gamemanager.jump_over_button.activeSelf)
 			{
 				_gamemanager.jump_over_button.SetActive(false);
 			}

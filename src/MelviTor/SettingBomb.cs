@@ -52,7 +52,7 @@ namespace MelviTor
 		/// </summary>
 		private void OnTriggerEnter(Collider other)
 		{
-			if (!(_manager.ExplosionObj != null) && !once && other.tag == "Player")
+			if (_manager.ExplosionObj == null && !once && other.tag == "Player")
 			{
 				_notifier.SetNotifer("HelpBomb");
 			}
@@ -62,14 +62,14 @@ namespace MelviTor
 		{
 			// Any registered ExplosionObj blocks planting at every bomb. once blocks this bomb
 			// after it is planted.
-			if (_manager.ExplosionObj != null || once || !(other.tag == "Player"))
+			if (_manager.ExplosionObj != null || once || other.tag != "Player")
 			{
 				return;
 			}
 			// E must be held continuously. time accumulates per stay step and the fill shows
 			// time/SetTime. Releasing E resets progress to zero, e.g. SetTime 3 needs about 3 s of
 			// holding.
-			if (CF2Input.GetKey(KeyCode.E) || CF2Input.GetKey(KeyCode.E))
+			if (CF2Input.GetKey(KeyCode.E))
 			{
 				timerImg.gameObject.SetActive(true);
 				timerImg.fillAmount = time / SetTime;

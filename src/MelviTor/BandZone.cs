@@ -40,7 +40,7 @@ namespace MelviTor {
             //-------
             for (int i = 0; i < aispawn.Length; i++) {
 
-                GameObject ai = Instantiate(aiPrefab, aispawn[i].position, Quaternion.identity) as GameObject;
+                Instantiate(aiPrefab, aispawn[i].position, Quaternion.identity);
             }
 
             //---------------

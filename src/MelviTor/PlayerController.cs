@@ -512,10 +512,6 @@ namespace MelviTor
             {
                 PAnimator.SetBool("Push", IsPushing);
             }
-            if (PAnimator.GetBool("Push") != IsPushing)
-            {
-                PAnimator.SetBool("Push", IsPushing);
-            }
 
 
             if (IsHoldingGrenade)
@@ -913,7 +909,7 @@ namespace MelviTor
             // Aiming needs a weapon id above 0 and the player grounded and not falling, vaulting,
             // sliding, rolling or reloading. Without the button, both aim flags are cleared every
             // frame.
-            if (ControlFreak2.CF2Input.GetButton("Fire2") && this.WeaponId > 0 && !wasFalling && IsGrounded && !isPassingOver && !isSliding && currentStateInfoTag(0) != RollHashTag && !isRolling && !isSliding && !IsReloading)
+            if (ControlFreak2.CF2Input.GetButton("Fire2") && this.WeaponId > 0 && !wasFalling && IsGrounded && !isPassingOver && !isSliding && currentStateInfoTag(0) != RollHashTag && !isRolling && !IsReloading)
             {
                 if (currentStateInfoTag(2) != HealHashTag)
                 {
@@ -1712,7 +1708,6 @@ namespace MelviTor
                 direction.Normalize();
                 float distance = Vector3.Distance(end, start);
                 RaycastHit hit;
-                hit = new RaycastHit();
                 // Each segment between consecutive points is ray cast. On the first hit the line
                 // ends at the hit point, and later points are not computed for this frame.
                 if (Physics.Raycast(start, direction, out hit, distance))
@@ -1732,8 +1727,7 @@ namespace MelviTor
         /// <returns></returns>
         private Vector3 GetTargetPosition()
         {
-            Vector3 Target = new Vector3(PCamera.AimTarget.position.x, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 2.8f);
-            return Target;
+            return new Vector3(PCamera.AimTarget.position.x, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 2.8f);
         }
 
         private Vector3 GetTrajectoryPoint(Vector3 startingPosition, Vector3 initialVelocity, float timestep, float lob, Vector3 gravity)
@@ -2627,8 +2621,7 @@ namespace MelviTor
             // Animator.StringToHash fields above. Animator states must carry exactly those tag
             // names for the checks to match. Layer 0 is used for locomotion and actions, layer 1
             // for NoWeapon and layer 2 for Heal.
-            int stateHash = this.PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
-            return stateHash;
+            return this.PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
         }
 
         /// <summary>
@@ -2641,8 +2634,7 @@ namespace MelviTor
             // normalizedTime is the fraction of the current state played, so 0.5 is halfway
             // through the clip, and it keeps rising past 1 on a looping state. Every threshold in
             // this class (0.1, 0.42, 0.53, 0.65, 0.75) is read against it.
-            float nTime = this.PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-            return nTime;
+            return this.PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
         }
         #endregion
 

@@ -285,9 +285,6 @@ public class PlayerInventory : MonoBehaviour {
 
         // Clearing the move state means a further MoveItem returns early until SetMovingItem is
         // called again.
-        Name = null;
-        Description = null;
-        Image = null;
         movingItem = null;
         IsMovingItem = false;
     }
@@ -324,11 +321,11 @@ public class PlayerInventory : MonoBehaviour {
                 item.SlotItem = slotObj;
                 // The slot prefab's children are taken in order: 0 the frame image, 1 the item
                 // icon, 2 the quantity text.
-                RawImage slotRawImg = (RawImage)slotObj.transform.GetChild(0).GetComponent<RawImage>();
+                RawImage slotRawImg = slotObj.transform.GetChild(0).GetComponent<RawImage>();
                 item.SlotImage = slotRawImg;
-                slotRawImg = (RawImage)slotObj.transform.GetChild(1).GetComponent<RawImage>();
+                slotRawImg = slotObj.transform.GetChild(1).GetComponent<RawImage>();
                 item.InventoryImageObj = slotRawImg;
-                Text txt = (Text)slotObj.transform.GetChild(2).GetComponent<Text>();
+                Text txt = slotObj.transform.GetChild(2).GetComponent<Text>();
                 txt.text = string.Empty;
                 item.ItemQtd = txt;
                 item.Inventory = this;
@@ -387,11 +384,11 @@ public class PlayerInventory : MonoBehaviour {
                 item.Empty = true;
                 item.Position = c;
                 item.SlotItem = slotObj;
-                RawImage slotRawImg = (RawImage)slotObj.transform.GetChild(0).GetComponent<RawImage>();
+                RawImage slotRawImg = slotObj.transform.GetChild(0).GetComponent<RawImage>();
                 item.SlotImage = slotRawImg;
-                slotRawImg = (RawImage)slotObj.transform.GetChild(1).GetComponent<RawImage>();
+                slotRawImg = slotObj.transform.GetChild(1).GetComponent<RawImage>();
                 item.InventoryImageObj = slotRawImg;
-                Text txt = (Text)slotObj.transform.GetChild(2).GetComponent<Text>();
+                Text txt = slotObj.transform.GetChild(2).GetComponent<Text>();
                 txt.text = string.Empty;
                 item.ItemQtd = txt;
                 item.Inventory = this;

@@ -34,7 +34,7 @@ namespace MelviTor
             {
                 if (!GameManager.OnIntoBuilding && (!GameManager.InMine && GameManager.OnPlayerFall))
                 {
-                    GameObject obj2 = (GameObject) UnityEngine.Object.Instantiate(this.prefabs, this.spawnpos.position, UnityEngine.Random.rotation);
+                    UnityEngine.Object.Instantiate(this.prefabs, this.spawnpos.position, UnityEngine.Random.rotation);
                 }
             }
         }

@@ -369,7 +369,7 @@ namespace MelviTor {
 
             // Only a player target takes the blows; a guard point or a rival has no PlayerController.
             if (_pc != null) {
-                _pc.ApplyDamage(0.1f, 3, new Vector3(0,0,0), new Vector3(0,0,0), transform.position, false, string.Empty);
+                _pc.ApplyDamage(0.1f, 3, Vector3.zero, Vector3.zero, transform.position, false, string.Empty);
             }
         }
 

@@ -21,7 +21,7 @@ namespace MelviTor {
             Fire.SetActive(true);
             if (!GameManager.OnSitHorse) {
                  if (Vector3.Distance(transform.position, GameManager.instance.player.transform.position) <= 7) {
-                    GameManager.instance._PlayerController.ApplyDamage(50, 1, new Vector3(0, 0, 0), new Vector3(0, 0, 0), transform.position, false, string.Empty);
+                    GameManager.instance._PlayerController.ApplyDamage(50, 1, Vector3.zero, Vector3.zero, transform.position, false, string.Empty);
                  }
             } else {
                 if (GameManager.NowHorse != null) {

@@ -2659,7 +2659,7 @@ namespace MelviTor
         /// </summary>
         public void Dead()
         {
-            MyDecalRenderers.SharedInstance.bloodEffectsRenderer.DrawDecal(this.transform.position - Vector3.up * .05f, Random.Range(2f, 2.5f), Random.Range(0, 4), new Color(1, 0, 0, 1));
+            MyDecalRenderers.SharedInstance.bloodEffectsRenderer.DrawDecal(this.transform.position - Vector3.up * .05f, Random.Range(2f, 2.5f), Random.Range(0, 4), Color.red);
             // OnDied subscribers run before the player object is deactivated. Deactivating also
             // stops coroutines running on this object.
             if (PlayerController.OnDied != null)
@@ -2693,7 +2693,7 @@ namespace MelviTor
             }
             if (Health > 0f)
             {
-                MyDecalRenderers.SharedInstance.bloodEffectsRenderer.DrawDecal(this.transform.position - Vector3.up * .05f, Random.Range(2f, 2.5f), Random.Range(0, 4), new Color(1, 0, 0, 1));
+                MyDecalRenderers.SharedInstance.bloodEffectsRenderer.DrawDecal(this.transform.position - Vector3.up * .05f, Random.Range(2f, 2.5f), Random.Range(0, 4), Color.red);
                 if (armor <= 0)
                 {
                     Health -= damage;

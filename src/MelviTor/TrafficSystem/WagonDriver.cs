@@ -103,7 +103,7 @@ namespace MelviTor.TrafficSystem
                     }
                     // For the first 30% of the clip the player is only levelled. After that they
                     // slide toward the seat.
-                    base.transform.localRotation = Quaternion.RotateTowards(base.transform.localRotation, Quaternion.Euler(0f, 0f, 0f), Time.deltaTime * 500f);
+                    base.transform.localRotation = Quaternion.RotateTowards(base.transform.localRotation, Quaternion.identity, Time.deltaTime * 500f);
                     break;
                 }
                 case PlayerWagonStatus.Sit:

@@ -76,7 +76,7 @@ namespace MelviTor {
         public bool HorseTarget;
         public bool UseGrenade;
         public bool NowGrenade;
-        private bool OnceCourutine;
+        private bool OnceCoroutine;
         private bool OnceHorseBrain;
 
         public StateMachine<States> fsm;
@@ -334,12 +334,12 @@ namespace MelviTor {
                         }
                     }
                 } else {
-                    // OnceCourutine keeps FallAnim from restarting every frame until the coroutine
+                    // OnceCoroutine keeps FallAnim from restarting every frame until the coroutine
                     // clears it.
-                    if (!OnceCourutine) {
+                    if (!OnceCoroutine) {
                         Attack = false;
                         StartCoroutine(FallAnim());
-                        OnceCourutine = true;
+                        OnceCoroutine = true;
                         nav.Stop();
                     }
                 }
@@ -598,7 +598,7 @@ namespace MelviTor {
             yield return new WaitForSeconds(3f);
 
             Onfall = false;
-            OnceCourutine = false;
+            OnceCoroutine = false;
         }
 
         void OnTriggerEnter(Collider other) {
@@ -652,39 +652,39 @@ namespace MelviTor {
         //------------------
         //--Grenade Script--
         //------------------
-        public void GetGreanade(float tim) {
-            // Schedules one grenade attempt after tim seconds.
-            StartCoroutine(GrenadeTimer(tim));
+        public void GetGreanade(float delay) {
+            // Schedules one grenade attempt after delay seconds.
+            StartCoroutine(GrenadeTimer(delay));
         }
 
 
         //------------
         //--Grenade--
         //------------
-        private IEnumerator GrenadeTimer(float tim) {
-            yield return new WaitForSeconds(tim);
+        private IEnumerator GrenadeTimer(float delay) {
+            yield return new WaitForSeconds(delay);
             // Throws only if the player is alive and a target is held. The aim point is taken at
             // wind-up: the player on foot, NowHorse when riding, or the world origin if NowHorse
             // is null.
             if (!GameManager.OnDeadPlayer && target != null) {
                 WeaponGM.SetActive(false);
-                Vector3 pos = new Vector3();
+                Vector3 aimPoint = new Vector3();
                 NowGrenade = true;
                 UseGrenade = true;
                 anim.SetBool("Grenade", true);
                 Attack = false;
                 if (!GameManager.OnSitHorse) {
-                    pos = GameManager.instance.player.transform.position;
+                    aimPoint = GameManager.instance.player.transform.position;
                 } else {
                     GameObject nowhorse = FindObjectOfType<HorseController>().gameObject;
                     if (GameManager.NowHorse != null) {
-                        pos = GameManager.NowHorse.transform.position;
+                        aimPoint = GameManager.NowHorse.transform.position;
                     }
                 }
                 yield return new WaitForSeconds(1f);
                 // Spawned at the aim point 1 s later rather than from the hand, so a moving player
                 // may have left it.
-                Instantiate(GrenadePrefab, pos, Quaternion.identity);
+                Instantiate(GrenadePrefab, aimPoint, Quaternion.identity);
                 WeaponGM.SetActive(true);
                 NowGrenade = false;
             }
@@ -709,9 +709,9 @@ namespace MelviTor {
 
                 nowhorse.GetComponent<HorseController>().spawn.transform.parent = null;
 
-                HorseController horserider = FindObjectOfType<HorseController>();
-                Rider3rdPerson rider3hperson = FindObjectOfType<Rider3rdPerson>();
-                rider3hperson.DisableMounting(horserider.transform.position);
+                HorseController horse = FindObjectOfType<HorseController>();
+                Rider3rdPerson rider = FindObjectOfType<Rider3rdPerson>();
+                rider.DisableMounting(horse.transform.position);
                 GameManager.instance._PlayerController.FallHourse = true;
                 GameManager.instance.HourceHealth.gameObject.SetActive(false);
             }

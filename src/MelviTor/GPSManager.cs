@@ -19,7 +19,7 @@ namespace MelviTor
 
 		public GameObject targetPlayerobj;
 
-		private NavMeshPath pathMissiom;
+		private NavMeshPath pathMission;
 
 		private NavMeshPath pathPlayer;
 
@@ -50,7 +50,7 @@ namespace MelviTor
 		private void Awake()
 		{
 			instance = this;
-			pathMissiom = new NavMeshPath();
+			pathMission = new NavMeshPath();
 			pathPlayer = new NavMeshPath();
 		}
 
@@ -103,10 +103,10 @@ namespace MelviTor
 			}
 			HaveStartPathMission = true;
 			ClearPathMission("1");
-			NavMesh.CalculatePath(player.position, targetMissionobj.transform.position, -1, pathMissiom);
-			if (!OnceMission && pathMissiom.corners.Length != 0)
+			NavMesh.CalculatePath(player.position, targetMissionobj.transform.position, -1, pathMission);
+			if (!OnceMission && pathMission.corners.Length != 0)
 			{
-				GameObject endPoint = Object.Instantiate(EndGPS, pathMissiom.corners[pathMissiom.corners.Length - 1], Quaternion.identity) as GameObject;
+				GameObject endPoint = Object.Instantiate(EndGPS, pathMission.corners[pathMission.corners.Length - 1], Quaternion.identity) as GameObject;
 				endPoint.GetComponent<EndGPS>().Manager = this;
 				endPoint.GetComponent<EndGPS>().type = GPSPointType.Mission;
 				OnceMission = true;
@@ -114,27 +114,27 @@ namespace MelviTor
 			// Each corner except the last gets a point whose line runs to the next corner, with
 			// both ends flattened to one fixed height. Example: 4 corners give 3 segments, and the
 			// last corner holds EndGPS.
-			for (int i = 0; i < pathMissiom.corners.Length - 1; i++)
+			for (int i = 0; i < pathMission.corners.Length - 1; i++)
 			{
-				GameObject gameObject = Object.Instantiate(GPSPointMission, pathMissiom.corners[i], Quaternion.identity) as GameObject;
-				gameObject.transform.position = new Vector3(gameObject.transform.position.x, 2129f, gameObject.transform.position.z);
-				LineRenderer component = gameObject.GetComponent<LineRenderer>();
-				component.SetPosition(0, gameObject.transform.position);
-				component.SetPosition(1, new Vector3(pathMissiom.corners[i + 1].x, 2129f, pathMissiom.corners[i + 1].z));
-				gameObject.GetComponent<GPSPoint>().gpsmanager = this;
-				gameObject.GetComponent<GPSPoint>().type = GPSPointType.Mission;
+				GameObject point = Object.Instantiate(GPSPointMission, pathMission.corners[i], Quaternion.identity) as GameObject;
+				point.transform.position = new Vector3(point.transform.position.x, 2129f, point.transform.position.z);
+				LineRenderer line = point.GetComponent<LineRenderer>();
+				line.SetPosition(0, point.transform.position);
+				line.SetPosition(1, new Vector3(pathMission.corners[i + 1].x, 2129f, pathMission.corners[i + 1].z));
+				point.GetComponent<GPSPoint>().gpsmanager = this;
+				point.GetComponent<GPSPoint>().type = GPSPointType.Mission;
 				// The starting marker is flagged First and NextMe. Each later marker becomes
 				// NextPoint of the one before, so consuming a marker hands NextMe on.
 				if (MissionPath.Count == 0)
 				{
-					gameObject.GetComponent<GPSPoint>().First = true;
-					gameObject.GetComponent<GPSPoint>().NextMe = true;
-					MissionPath.Add(gameObject);
+					point.GetComponent<GPSPoint>().First = true;
+					point.GetComponent<GPSPoint>().NextMe = true;
+					MissionPath.Add(point);
 				}
 				else
 				{
-					MissionPath[MissionPath.Count - 1].GetComponent<GPSPoint>().NextPoint = gameObject.GetComponent<GPSPoint>();
-					MissionPath.Add(gameObject);
+					MissionPath[MissionPath.Count - 1].GetComponent<GPSPoint>().NextPoint = point.GetComponent<GPSPoint>();
+					MissionPath.Add(point);
 				}
 			}
 		}
@@ -174,23 +174,23 @@ namespace MelviTor
 				}
 				for (int i = 0; i < pathPlayer.corners.Length - 1; i++)
 				{
-					GameObject gameObject = Object.Instantiate(GPSPointPlayer, pathPlayer.corners[i], Quaternion.identity) as GameObject;
-					gameObject.transform.position = new Vector3(gameObject.transform.position.x, 2129f, gameObject.transform.position.z);
-					LineRenderer component = gameObject.GetComponent<LineRenderer>();
-					component.SetPosition(0, gameObject.transform.position);
-					component.SetPosition(1, new Vector3(pathPlayer.corners[i + 1].x, 2129f, pathPlayer.corners[i + 1].z));
-					gameObject.GetComponent<GPSPoint>().gpsmanager = this;
-					gameObject.GetComponent<GPSPoint>().type = GPSPointType.Player;
+					GameObject point = Object.Instantiate(GPSPointPlayer, pathPlayer.corners[i], Quaternion.identity) as GameObject;
+					point.transform.position = new Vector3(point.transform.position.x, 2129f, point.transform.position.z);
+					LineRenderer line = point.GetComponent<LineRenderer>();
+					line.SetPosition(0, point.transform.position);
+					line.SetPosition(1, new Vector3(pathPlayer.corners[i + 1].x, 2129f, pathPlayer.corners[i + 1].z));
+					point.GetComponent<GPSPoint>().gpsmanager = this;
+					point.GetComponent<GPSPoint>().type = GPSPointType.Player;
 					if (PlayerPath.Count == 0)
 					{
-						gameObject.GetComponent<GPSPoint>().First = true;
-						gameObject.GetComponent<GPSPoint>().NextMe = true;
-						PlayerPath.Add(gameObject);
+						point.GetComponent<GPSPoint>().First = true;
+						point.GetComponent<GPSPoint>().NextMe = true;
+						PlayerPath.Add(point);
 					}
 					else
 					{
-						PlayerPath[i - 1].GetComponent<GPSPoint>().NextPoint = gameObject.GetComponent<GPSPoint>();
-						PlayerPath.Add(gameObject);
+						PlayerPath[i - 1].GetComponent<GPSPoint>().NextPoint = point.GetComponent<GPSPoint>();
+						PlayerPath.Add(point);
 					}
 				}
 			}

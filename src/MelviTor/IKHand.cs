@@ -91,7 +91,7 @@ namespace MelviTor
 		public void Realod()
 		{
 			JumpNow = true;
-			StartCoroutine(RealodTime());
+			StartCoroutine(ReloadTime());
 		}
 
 		private IEnumerator EndJumpOver()
@@ -101,7 +101,7 @@ namespace MelviTor
 			set = true;
 		}
 
-		private IEnumerator RealodTime()
+		private IEnumerator ReloadTime()
 		{
 			yield return new WaitForSeconds(2f);
 			JumpNow = false;

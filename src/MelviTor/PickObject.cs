@@ -67,13 +67,13 @@ namespace MelviTor
 		/// The object registers with the colliding PlayerController every stay step, and exit
 		/// resets it to null.
 		/// </summary>
-		private void OnTriggerStay(Collider colider)
+		private void OnTriggerStay(Collider other)
 		{
 			if (Type == TObject.Type.Weapon && weaponmanager.OpenWeapons[Id])
 			{
 				Type = TObject.Type.BulletBox;
 			}
-			tpc = colider.GetComponent<PlayerController>();
+			tpc = other.GetComponent<PlayerController>();
 			if (tpc != null)
 			{
 				tpc.CanPickup = true;
@@ -81,9 +81,9 @@ namespace MelviTor
 			}
 		}
 
-		private void OnTriggerExit(Collider colider)
+		private void OnTriggerExit(Collider other)
 		{
-			tpc = colider.GetComponent<PlayerController>();
+			tpc = other.GetComponent<PlayerController>();
 			if (tpc != null)
 			{
 				tpc.CanPickup = false;

@@ -2100,11 +2100,11 @@ namespace MelviTor
                 if (jump.Length > 1)
                 {
                     Transform trans = hit.transform;
-                    float targetRadious = trans.lossyScale.y / 2f;
+                    float targetRadius = trans.lossyScale.y / 2f;
                     // The target height is the player's Y plus the difference of half scales.
                     // Example: player scale Y 1 (radius 0.5), obstacle scale Y 1 and player at Y 0
                     // gives 0, and a JumpOver then adds 0.8 to aim for Y 0.8.
-                    jumpHeight = radius - targetRadious;
+                    jumpHeight = radius - targetRadius;
                     jumpHeight = PTransform.position.y + jumpHeight;
                     jumpType = jump;
                     // If the middle ray is free, the obstacle is below chest height and can be
@@ -2125,8 +2125,8 @@ namespace MelviTor
                         return true;
                     }
 
-                    bool uperCheck = Physics.Raycast(pTop, PTransform.forward, out aboveHit, maxstepOverDist);
-                    if (!uperCheck && stepCheck)
+                    bool upperCheck = Physics.Raycast(pTop, PTransform.forward, out aboveHit, maxstepOverDist);
+                    if (!upperCheck && stepCheck)
                     {
                         if (jump == "JumpWall")
                         {
@@ -2677,10 +2677,10 @@ namespace MelviTor
         /// <param name="power"></param>
         /// <param name="vec"></param>
         /// <param name="hit"></param>
-        /// <param name="damindicatro"></param>
+        /// <param name="attackerPosition"></param>
         /// <param name="bot"></param>
         /// <param name="killer"></param>
-        public void ApplyDamage(float damage, float power, Vector3 vec, Vector3 hit, Vector3 damindicatro, bool bot, string killer)
+        public void ApplyDamage(float damage, float power, Vector3 vec, Vector3 hit, Vector3 attackerPosition, bool bot, string killer)
         {
             // Hits are ignored while the Hit state plays and while IsSaveTime is set.
             if (currentStateInfoTag(0) == HitHashTag)
@@ -2728,7 +2728,7 @@ namespace MelviTor
                         Dead();
                     }
 
-                    _damageindicator.AttackFrom(damindicatro);
+                    _damageindicator.AttackFrom(attackerPosition);
                 }
                 else
                 {

@@ -203,18 +203,18 @@ public class PlayerInventory : MonoBehaviour {
         }
     }
 
-    public void SetSelectedTransformParent(Transform prnt)
+    public void SetSelectedTransformParent(Transform parent)
     {
-        selectedTransform.SetParent(prnt);
+        selectedTransform.SetParent(parent);
     }
 
     /// <summary>
     /// The next MoveItem call swaps this slot's contents with its target.
     /// </summary>
-    public void SetMovingItem(TPSA_InventoryItem mitem)
+    public void SetMovingItem(TPSA_InventoryItem item)
     {
         IsMovingItem = true;
-        movingItem = mitem;
+        movingItem = item;
     }
 
     public void MoveItem(TPSA_InventoryItem target)

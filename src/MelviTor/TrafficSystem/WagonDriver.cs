@@ -17,7 +17,7 @@ namespace MelviTor.TrafficSystem
         private bool gettingOnCar;
         public GameObject NowWagon;
         private Animator m_Animator;
-        private Vector3 Vec;
+        private Vector3 seatOffset;
         private WagonComponents _WagonComponents;
         private AIVehicle m_AIVehicle;
         private WagonControl m_VehicleControl;
@@ -131,11 +131,11 @@ namespace MelviTor.TrafficSystem
                         this.m_AIVehicle.vehicleStatus = VehicleStatus.EmptyOn;
                         this.playerWagonStatus += 1;
                     }
-                    // Pins the player to the offset stored in Vec, zero at the start of every ride,
+                    // Pins the player to seatOffset, zero at the start of every ride,
                     // which is the parent's origin.
-                    if (base.transform.localPosition != this.Vec)
+                    if (base.transform.localPosition != this.seatOffset)
                     {
-                        base.transform.localPosition = this.Vec;
+                        base.transform.localPosition = this.seatOffset;
                     }
                     break;
                 }
@@ -164,7 +164,7 @@ namespace MelviTor.TrafficSystem
                     {
                         base.transform.position = Vector3.MoveTowards(base.transform.position, handleTrigger.position, Time.deltaTime * 3f);
                         base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, handleTrigger.rotation, Time.deltaTime * 250f);
-                        this.Vec = base.transform.position;
+                        this.seatOffset = base.transform.position;
                         break;
                     }
                     else
@@ -186,7 +186,7 @@ namespace MelviTor.TrafficSystem
                     GPSManager.instance.StartPathPlayer();
                     this.playerWagonStatus = PlayerWagonStatus.Idle;
                     // The next ride pins the player to the seat's origin again.
-                    this.Vec = Vector3.zero;
+                    this.seatOffset = Vector3.zero;
                     base.gameObject.transform.localScale = new Vector3(90f, 90f, 90f);
                     GameManager.OnWagon = false;
                     break;

@@ -96,7 +96,7 @@ namespace Example
             manager.deadPanel = deadPanel;
             manager.PlayerCanvas = canvas;
             manager.carCanvas = carCanvas;
-            manager.HourceHealth = Make("HorseHealth").AddComponent<Image>();
+            manager.HorseHealth = Make("HorseHealth").AddComponent<Image>();
 
             // Player.
             GameObject player = Make("Player");

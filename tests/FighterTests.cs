@@ -29,15 +29,15 @@ namespace Tests
             Step(100);
             Assert.NotEqual(new Vector3(0f, 0f, 203f), fighter.transform.position);
             Assert.Equal(AI.States.Attack, fighter.fsm.State);
-            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
+            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shooting);
             Assert.True(Player.Health < 100f);
             Assert.Equal(100f, Get<HorseController>("Horse").Health);
 
-            // Out of the gun's reach a shot misses, though shoothing stays set.
+            // Out of the gun's reach a shot misses, though shooting stays set.
             float health = Player.Health;
             Place(0f, 66f);
             Step(58);
-            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shoothing);
+            Assert.True(fighter.GetComponentInChildren<EnemyShoot>().shooting);
             Assert.Equal(health, Player.Health);
             Place(0f, 190f);
 

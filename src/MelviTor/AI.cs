@@ -120,8 +120,8 @@ namespace MelviTor {
                     SearchTarget();
                 }
                 anim.SetBool("Run", false);
-                if (_shoot.shoothing) {
-                    _shoot.shoothing = false;
+                if (_shoot.shooting) {
+                    _shoot.shooting = false;
                 }
             } else {
                 fsm.ChangeState(States.inCover);
@@ -521,12 +521,12 @@ namespace MelviTor {
 
                 // Fires only while the first thing straight ahead within ShootDistance is target,
                 // or something whose root is target. Any other hit stops firing and sends the
-                // agent to destination. A ray that hits nothing leaves shoothing unchanged.
+                // agent to destination. A ray that hits nothing leaves shooting unchanged.
                 if (Physics.Raycast(ray, out hit, ShootDistance)) {
                     if (hit.collider.gameObject == target || hit.collider.gameObject.transform.root.gameObject == target) {
-                        _shoot.shoothing = true;
+                        _shoot.shooting = true;
                     } else {
-                        _shoot.shoothing = false;
+                        _shoot.shooting = false;
                         Attack = false;
                         nav.SetDestination(destination);
                     }
@@ -713,7 +713,7 @@ namespace MelviTor {
                 Rider3rdPerson rider = FindObjectOfType<Rider3rdPerson>();
                 rider.DisableMounting(horse.transform.position);
                 GameManager.instance._PlayerController.FallHourse = true;
-                GameManager.instance.HourceHealth.gameObject.SetActive(false);
+                GameManager.instance.HorseHealth.gameObject.SetActive(false);
             }
         }
     }

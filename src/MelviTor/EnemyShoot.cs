@@ -3,13 +3,13 @@ using UnityEngine;
 namespace MelviTor
 {
     /// <summary>
-    /// A fighter's gun: while shoothing, fires every FireRate seconds a ray from the fighter toward its
+    /// A fighter's gun: while shooting, fires every FireRate seconds a ray from the fighter toward its
     /// target, reaching ShootDistance; the target is hurt only when the ray meets it.
     /// </summary>
     public class EnemyShoot : MonoBehaviour
     {
         public AI BaseAI;
-        public bool shoothing;
+        public bool shooting;
         public float FireRate = 0.5f;
         public int Damage = 5;
         private float nextShot;
@@ -17,7 +17,7 @@ namespace MelviTor
         private void Update()
         {
             GameObject target = BaseAI.target;
-            if (!shoothing || target == null || Time.time < nextShot)
+            if (!shooting || target == null || Time.time < nextShot)
             {
                 return;
             }

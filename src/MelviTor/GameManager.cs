@@ -32,7 +32,7 @@ namespace MelviTor
         public GameObject carCanvas;
         public GameObject ragdoll;
         public SettingBomb ExplosionObj;
-        public Image HourceHealth;
+        public Image HorseHealth;
 
         private void Awake()
         {

@@ -10,7 +10,7 @@ namespace MelviTor
         public void Damage(int damage)
         {
             Health -= damage;
-            GameManager.instance.HourceHealth.fillAmount = Health / 100f;
+            GameManager.instance.HorseHealth.fillAmount = Health / 100f;
         }
     }
 }

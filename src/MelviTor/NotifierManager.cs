@@ -27,7 +27,7 @@ namespace MelviTor
             instance = this;
         }
 
-        public void SetNotifer(string key)
+        public void SetNotifier(string key)
         {
             foreach (Notice notice in Notices)
             {

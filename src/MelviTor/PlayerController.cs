@@ -1167,7 +1167,7 @@ namespace MelviTor
                     {
                         if (this.PWController.CurrentSelectedWeapon.BulletBoxCount > 0)
                         {
-                            if (!this.PWController.IsGreanade)
+                            if (!this.PWController.IsGrenade)
                             {
                                 this.ReloadWeapon();
                             }
@@ -1600,7 +1600,7 @@ namespace MelviTor
                 return;
             }
 
-            if (this.PWController.IsGreanade)
+            if (this.PWController.IsGrenade)
             {
                 if (!IsHoldingGrenade)
                 {
@@ -2776,7 +2776,7 @@ namespace MelviTor
             // second timer. The pick action fires at the end.
             PAnimator.SetBool("AxePick", true);
             yield return new WaitForSeconds(1f);
-            PWController.PikcAxeAction();
+            PWController.PickAxeAction();
             PAnimator.SetBool("AxePick", false);
         }
     }

@@ -229,7 +229,7 @@ public class PlayerInventory : MonoBehaviour {
         int Position = movingItem.Position;
         //lets create a temporary slot to store target item info
         string Name = target.Name;
-        string Description = target.Desciption;
+        string Description = target.Description;
         TObject.Type Type = target.Type;
 		Texture Image = target.InventoryImage;      
         int Id = target.Id;
@@ -243,7 +243,7 @@ public class PlayerInventory : MonoBehaviour {
         {
             //the target item gets the moving itens info
             Items[target.Position].Name = movingItem.Name;
-            Items[target.Position].Desciption = movingItem.Desciption;
+            Items[target.Position].Description = movingItem.Description;
             Items[target.Position].Type = movingItem.Type;
             Items[target.Position].InventoryImage = movingItem.InventoryImage;
             Items[target.Position].Id = movingItem.Id;
@@ -253,7 +253,7 @@ public class PlayerInventory : MonoBehaviour {
             Items[target.Position].isMoving = false;
             //now the source slot will get the temporary info variable
             Items[Position].Name = Name;
-            Items[Position].Desciption = Description;
+            Items[Position].Description = Description;
             Items[Position].Type = Type;
             Items[Position].InventoryImage = Image;
             Items[Position].Id = Id;
@@ -265,7 +265,7 @@ public class PlayerInventory : MonoBehaviour {
         {
             //the target item gets the moving itens info
             Weapons[target.Position].Name = movingItem.Name;
-            Weapons[target.Position].Desciption = movingItem.Desciption;
+            Weapons[target.Position].Description = movingItem.Description;
             Weapons[target.Position].Type = movingItem.Type;
             Weapons[target.Position].InventoryImage = movingItem.InventoryImage;
             Weapons[target.Position].Id = movingItem.Id;
@@ -274,7 +274,7 @@ public class PlayerInventory : MonoBehaviour {
             Weapons[target.Position].isMoving = false;
             //now the source slot will get the temporary info variable
             Weapons[Position].Name = Name;
-            Weapons[Position].Desciption = Description;
+            Weapons[Position].Description = Description;
             Weapons[Position].Type = Type;
             Weapons[Position].InventoryImage = Image;
             Weapons[Position].Id = Id;
@@ -452,7 +452,7 @@ public class PlayerInventory : MonoBehaviour {
 					Items[item.Position].Name = name;
 					Items[item.Position].Id = id;
 					Items[item.Position].Type = type;
-					Items[item.Position].Desciption = descr;
+					Items[item.Position].Description = descr;
 					Items[item.Position].Qtd = qtd;					
 					Items[item.Position].InventoryImage = img;
 					Items[item.Position].ItemQtd.text = qtd.ToString();
@@ -527,7 +527,7 @@ public class PlayerInventory : MonoBehaviour {
                         Weapons[item.Position].Name = weapon.Name;
                     Weapons[item.Position].Id = id;
                     Weapons[item.Position].Type = TObject.Type.Weapon;
-                    Weapons[item.Position].Desciption = description;                    
+                    Weapons[item.Position].Description = description;                    
                     Weapons[item.Position].InventoryImage = texture;
                     // Weapon slots show no count.
                     Weapons[item.Position].ItemQtd.text = string.Empty;

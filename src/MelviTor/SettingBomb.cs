@@ -54,7 +54,7 @@ namespace MelviTor
 		{
 			if (_manager.ExplosionObj == null && !once && other.tag == "Player")
 			{
-				_notifier.SetNotifer("HelpBomb");
+				_notifier.SetNotifier("HelpBomb");
 			}
 		}
 
@@ -89,7 +89,7 @@ namespace MelviTor
 					_manager.ExplosionObj = this;
 					_manager.ExplosionBtn.SetActive(true);
 					timerImg.gameObject.SetActive(false);
-					_notifier.SetNotifer("HelpBomb1");
+					_notifier.SetNotifier("HelpBomb1");
 					if (tntObj != null)
 					{
 						tntObj.SetActive(true);

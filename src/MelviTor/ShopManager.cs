@@ -240,7 +240,7 @@ public class ShopManager : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            NotifierManager.instance.SetNotifer("Use");
+            NotifierManager.instance.SetNotifier("Use");
         }
     }
 

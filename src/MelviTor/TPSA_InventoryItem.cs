@@ -9,7 +9,7 @@ namespace MelviTor
     public class TPSA_InventoryItem : MonoBehaviour
     {
         public string Name;
-        public string Desciption;
+        public string Description;
         public TObject.Type Type;
         public Texture InventoryImage;
         public int Id;
@@ -38,7 +38,7 @@ namespace MelviTor
             Inventory.SetMovingItem(this);
             Inventory.SetSelectedTransformParent(transform);
             Inventory.ItemDescriptionName.text = Name;
-            Inventory.ItemDescription.text = Desciption;
+            Inventory.ItemDescription.text = Description;
             Inventory.ItemDescriptionImage.texture = InventoryImage;
         }
     }

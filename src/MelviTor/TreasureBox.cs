@@ -19,7 +19,7 @@ namespace MelviTor
 		{
 			if (other.tag == "Player")
 			{
-				NotifierManager.instance.SetNotifer("Use");
+				NotifierManager.instance.SetNotifier("Use");
 			}
 		}
 	}

@@ -45,7 +45,7 @@ namespace MelviTor
         public WeaponConfig[] Weapons;
         public WeaponConfig CurrentSelectedWeapon;
         public bool ActivateScope;
-        public bool IsGreanade;
+        public bool IsGrenade;
         public IKHand lefthand;
         public float MinimumDistance = 0.5f;
         public float MeleeReach = 2f;
@@ -106,10 +106,10 @@ namespace MelviTor
             CurrentSelectedWeapon = selected;
             player.WeaponId = id;
             player.IsPickAxe = selected != null && selected.BulletType == BulletType.Type.Pick;
-            IsGreanade = selected != null && selected.BulletType == BulletType.Type.Grenade;
+            IsGrenade = selected != null && selected.BulletType == BulletType.Type.Grenade;
             // A thrown weapon leaves nowWeapon at 0: the player's grenade branch (Fire2 holds it, Fire1
             // throws) takes it, not the firing branch.
-            WeaponManager.instance.nowWeapon = IsGreanade ? 0 : id;
+            WeaponManager.instance.nowWeapon = IsGrenade ? 0 : id;
             lefthand.nowweaponid = id;
             lefthand.targer = selected == null ? null : selected.LeftHandIK;
         }
@@ -172,7 +172,7 @@ namespace MelviTor
         /// <summary>
         /// The pick hurts what stands within MeleeReach in front of the player.
         /// </summary>
-        public void PikcAxeAction()
+        public void PickAxeAction()
         {
             RaycastHit hit;
             if (CurrentSelectedWeapon != null && Physics.Raycast(transform.position + Vector3.up, transform.forward, out hit, MeleeReach))

@@ -24,7 +24,7 @@ namespace MelviTor
         {
             if (other.tag == "Player")
             {
-                NotifierManager.instance.SetNotifer("Use");
+                NotifierManager.instance.SetNotifier("Use");
             }
         }
 

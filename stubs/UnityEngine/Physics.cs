@@ -110,9 +110,9 @@ namespace UnityEngine
                 float near = 0f;
                 float far = maxDistance;
                 Vector3 normal = Vector3.zero;
-                if (Slab(origin.x, dir.x, b.min.x, b.max.x, new Vector3(1f, 0f, 0f), ref near, ref far, ref normal)
-                    && Slab(origin.y, dir.y, b.min.y, b.max.y, new Vector3(0f, 1f, 0f), ref near, ref far, ref normal)
-                    && Slab(origin.z, dir.z, b.min.z, b.max.z, new Vector3(0f, 0f, 1f), ref near, ref far, ref normal)
+                if (Slab(origin.x, dir.x, b.min.x, b.max.x, Vector3.right, ref near, ref far, ref normal)
+                    && Slab(origin.y, dir.y, b.min.y, b.max.y, Vector3.up, ref near, ref far, ref normal)
+                    && Slab(origin.z, dir.z, b.min.z, b.max.z, Vector3.forward, ref near, ref far, ref normal)
                     && (!found || near < hitInfo.distance))
                 {
                     found = true;

@@ -457,11 +457,10 @@ namespace MelviTor
                 {
                     return;
                 }
-                Quaternion newRotation = Quaternion.identity;
                 // Takes the camera's Y and W quaternion components and keeps the character's X and
                 // Z. The factor deltaTime * 28 is about 0.47 at 60 fps, so roughly half the
                 // remaining angle closes each frame.
-                newRotation = new Quaternion(PTransform.rotation.x, PCamera.MCamera.rotation.y, PTransform.rotation.z, PCamera.MCamera.rotation.w);
+                Quaternion newRotation = new Quaternion(PTransform.rotation.x, PCamera.MCamera.rotation.y, PTransform.rotation.z, PCamera.MCamera.rotation.w);
                 PTransform.rotation = Quaternion.Slerp(PTransform.rotation, newRotation, Time.deltaTime * 28f);
             }
 
@@ -2096,7 +2095,6 @@ namespace MelviTor
                 // as a string in the checks below. Renaming a Jump.Type member therefore needs the
                 // animator parameter renamed too.
                 string jump = System.Enum.GetName(typeof(Jump.Type), jumpObject.JumpType);
-                jumpObject = null;
                 if (jump.Length > 1)
                 {
                     Transform trans = hit.transform;
